@@ -1,0 +1,266 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using System.Speech.Synthesis;
+using System.Diagnostics;
+
+public sealed class StartupGate
+{
+    public StartupGate()
+    {
+        ;
+    }
+
+
+    public bool TryStartApplication( int mode )
+    {
+        Process[] processes = Process.GetProcessesByName( Process.GetCurrentProcess().ProcessName );
+        if ( processes.Length > 1 )
+        {
+            return false;
+        }
+
+        AppState.IsTrial = false;
+        AppState.ErrorState = 0;
+
+        AppState.ProductId = Constants.DefaultName;
+
+        AppState.Mode = mode;
+        AppState.IsOffline = false;
+
+        AppState.AppDirectory = Application.StartupPath;
+        AppState.DataRoot = Application.StartupPath + @"\..\Game2ch";
+
+
+        AppState.Session = new RegistrySettings();
+        AppState.Session.AppName = AppState.ProductId;
+
+        AppState.Session.OpenAndReset();
+        AppState.Session.LoadMain();
+
+
+        if ( ( Control.ModifierKeys & Keys.Shift ) == Keys.Shift &&
+             ( Control.ModifierKeys & Keys.Control ) != Keys.Control )
+        {
+            SelectionDialog dialog = new SelectionDialog();
+            dialog.Items = AppState.GetSaveNames();
+
+            dialog.ShowDialog();
+
+            if ( dialog.DialogResult == DialogResult.OK )
+            {
+                AppState.Session.Notes = dialog.SelectedValue;
+                AppState.Session.SaveMain();
+            }
+
+            return false;
+        }
+
+
+        AppState.License = new ActivationService();
+        AppState.Profile2 = new LogUploader();
+
+
+        bool useFirstName = false;
+        if ( AppState.Session.Notes == string.Empty )
+        {
+            useFirstName = true;
+        }
+
+
+        if ( AppState.IsNameAvailable( AppState.Session.Notes ) == true )
+        {
+            useFirstName = true;
+        }
+
+
+        if ( useFirstName == true )
+        {
+            List<string> names = AppState.GetSaveNames();
+            if ( names.Count > 0 )
+            {
+                AppState.Session.Notes = names[0];
+            }
+        }
+
+
+        AppState.SelectedDataPath = AppState.DataRoot + @"\" + AppState.Session.Notes;
+        AppState.SelectedDataFile = AppState.SelectedDataPath + @"\AutoSpeech.xml";
+
+
+        AppState.PrimarySave = new Player();
+        AppState.SecondarySave = new Player();
+        AppState.MasterSave = new Player();
+        AppState.StartupSave = new Player();
+
+        AppState.StartupSave.ResetEngine();
+        AppState.StartupSave.BasePath = AppState.AppDirectory + @"\AA.xml";
+        AppState.MasterSave.BasePath = AppState.AppDirectory + @"\Pieces.xml";
+        AppState.SecondarySave.BasePath = AppState.SelectedDataPath + @"\OPList.xml";
+        AppState.PrimarySave.BasePath = AppState.SelectedDataPath + @"\ItemsData.xml";
+
+        AppState.SaveCatalog = new EntryCatalog();
+        AppState.SaveCatalog.LoadEntries( AppState.PrimarySave.BasePath );
+
+        AppState.Strings = new StringCatalog();
+        AppState.Strings.LoadStrings( AppState.SelectedDataPath + @"\Message.xml" );
+
+        AppState.UserDataRoot = CreateUserDataDirectory( Environment.GetFolderPath( Environment.SpecialFolder.ApplicationData ) );
+        AppState.UserDataPath = AppState.UserDataRoot + @"\Data.tmp";
+        AppState.SecondarySave.GetItems();
+        AppState.PrimarySave.GetItems();
+
+        if ( ( Control.ModifierKeys & Keys.Control ) == Keys.Control )
+        {
+            if ( ( Control.ModifierKeys & Keys.Shift ) == Keys.Shift )
+            {
+                AppState.ErrorState = 1;
+                MessageBox.Show( AppState.Strings.GetString( 13, 1 ) );
+            }
+            else
+            {
+                LoadSlot( AppState.SlotPrimary );
+                LoadSlot( AppState.SlotSecondary );
+            }
+        }
+
+        return true;
+    }
+
+
+    private string CreateUserDataDirectory( string basePath )
+    {
+        string rootPath = basePath + @"\M5B6UCWAUS2M26W";
+        Directory.CreateDirectory( rootPath );
+
+        string productPath = rootPath + @"\" + AppState.ProductId;
+        Directory.CreateDirectory( productPath );
+
+
+        return productPath;
+    }
+    private string CreateDataDirectory()
+    {
+        string path = AppState.UserDataRoot + @"\Data";
+        Directory.CreateDirectory( path );
+
+        return path;
+    }
+    private string CreateSaveDirectory()
+    {
+        string path = AppState.UserDataRoot + @"\Save";
+        Directory.CreateDirectory( path );
+
+        return path;
+    }
+
+
+    public bool LoadSlot( int slot )
+    {
+        bool loaded = false;
+
+        if ( slot == AppState.SlotPrimary )
+        {
+            loaded = LoadSaveSlot( AppState.GetTextOrDefault( 50, 1, "Ｓｙｓｔｅｍリーグ順番データ" ), AppState.PrimarySave, slot );
+        }
+
+        if ( slot == AppState.SlotSecondary )
+        {
+            loaded = LoadSaveSlot( AppState.GetTextOrDefault( 50, 2, "ＯＰリーグ順番データ" ), AppState.SecondarySave, slot );
+        }
+
+        return loaded;
+    }
+
+
+    public bool LoadSaveSlot( string title, Player player, int slot )
+    {
+        AppState.ResetSaveFile( title );
+        if ( ( ( player.HasFiles() == true ) &&
+               ( AppState.CheckSaveFile( AppState.GetTextOrDefault( 51, 1, "ランダム順番で固定" ) ) == true ) ) )
+        {
+            player.SetMode( AppState.StateNone );
+            AppState.Session.Codes[slot] = AppState.StateNone;
+
+            return true;
+        }
+
+        if ( AppState.CheckSaveFile( AppState.GetTextOrDefault( 51, 2, "順番を固定して、登録順番を使う" ) ) == true )
+        {
+            List< SpeechEngine.VoiceEntry > entries = player.GetItems();
+
+            if ( entries.Count == 0 )
+            {
+                return false;
+            }
+
+            SelectionDialog dialog = new SelectionDialog();
+
+            for ( int i = 0; i < entries.Count; i++ )
+            {
+                dialog.Items.Add( entries[i].Name );
+            }
+
+            dialog.SetTitle( title );
+
+            dialog.ShowDialog();
+
+            if ( ( dialog.DialogResult == DialogResult.OK ) && ( dialog.SelectedIndex > -1 ) )
+            {
+                SpeechEngine.VoiceEntry entry = entries[dialog.SelectedIndex];
+                player.AddItem( entry );
+                player.SetMode( AppState.StateSelected );
+                AppState.Session.Codes[slot] = AppState.StateSelected;
+                AppState.Session.Tags[slot] = dialog.SelectedValue;
+
+                return true;
+            }
+        }
+
+
+        if ( AppState.CheckSaveFile( AppState.GetTextOrDefault( 51, 3, "ランダムに進める" ) ) == true )
+        {
+            player.SetMode( AppState.StateFilled );
+            AppState.Session.Codes[slot] = AppState.StateFilled;
+
+            return true;
+        }
+
+        return false;
+    }
+
+
+    public void EnsureSlotLoaded( int slot )
+    {
+        Player player = AppState.PrimarySave;
+        if ( slot == AppState.SlotSecondary )
+        {
+            player = AppState.SecondarySave;
+        }
+
+        if ( player == null )
+        {
+            return;
+        }
+
+        bool hasFiles = player.HasFiles();
+        if ( ( AppState.Session.Codes[slot] == 0 ) &&
+             ( hasFiles == false ) )
+        {
+            LoadSlot( slot );
+
+            return;
+        }
+    }
+
+
+    public void SyncSlots()
+    {
+        EnsureSlotLoaded( AppState.SlotPrimary );
+        EnsureSlotLoaded( AppState.SlotSecondary );
+
+        AppState.PrimarySave.ApplyModeWithValue( AppState.Session.Codes[AppState.SlotPrimary], AppState.Session.Tags[AppState.SlotPrimary] );
+        AppState.SecondarySave.ApplyModeWithValue( AppState.Session.Codes[AppState.SlotSecondary], AppState.Session.Tags[AppState.SlotSecondary] );
+    }
+}
