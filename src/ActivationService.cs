@@ -26,7 +26,7 @@ internal sealed class ActivationService
     {
         KeyDialog dialog = new KeyDialog();
         dialog.ShowDialog();
-        enteredKey = dialog.ol;
+        enteredKey = dialog.Code;
         return true;
     }
     /// <summary>
@@ -65,7 +65,7 @@ internal sealed class ActivationService
             {
                 return string.Empty;
             }
-            str = ApplyKey(ConfigValues.jh, str);
+            str = ApplyKey(ConfigValues.FirstLabel, str);
             if (str == string.Empty)
             {
                 return string.Empty;
@@ -121,16 +121,16 @@ internal sealed class ActivationService
         return str;
     }
     /// <summary>
-    /// True only when the text starting at offset 3 of the decoded value equals ConfigValues.ji.
+    /// True only when the text starting at offset 3 of the decoded value equals ConfigValues.SecondLabel.
     /// The first three characters are not checked.
     /// </summary>
     public bool HasValidPrefix()
     {
-        if (decodedValue.Length < (3 + ConfigValues.ji.Length))
+        if (decodedValue.Length < (3 + ConfigValues.SecondLabel.Length))
         {
             return false;
         }
-        if (decodedValue.Substring(3, ConfigValues.ji.Length) == ConfigValues.ji)
+        if (decodedValue.Substring(3, ConfigValues.SecondLabel.Length) == ConfigValues.SecondLabel)
         {
             return true;
         }
@@ -143,7 +143,7 @@ internal sealed class ActivationService
     public string ExtractNumericCode()
     {
         int num;
-        string str = decodedValue.Substring(3 + ConfigValues.ji.Length);
+        string str = decodedValue.Substring(3 + ConfigValues.SecondLabel.Length);
         for (num = 0; num < 10; num++)
         {
             str = str.Replace(this.alphabet.Substring(num, 1), num.ToString());
@@ -299,7 +299,7 @@ internal sealed class ActivationService
     }
     public bool ActivateWithStoredKey()
     {
-        return ActivateWithKey(AppState.Profile.agm);
+        return ActivateWithKey(AppState.Session.SerialKey);
     }
     /// <summary>
     /// The PushKey argument is not read. The stored profile key is tried first, and a key entered
@@ -307,7 +307,7 @@ internal sealed class ActivationService
     /// </summary>
     public bool ActivateWithKey(string PushKey)
     {
-        string text1 = AppState.Profile.agm;
+        string text1 = AppState.Session.SerialKey;
         if ((text1 != string.Empty) && TryActivate(text1))
         {
             return true;
@@ -319,7 +319,7 @@ internal sealed class ActivationService
         text1 = enteredKey;
         if ((text1 != string.Empty) && TryActivate(text1))
         {
-            AppState.Profile.agm = text1;
+            AppState.Session.SerialKey = text1;
             return true;
         }
         return false;
@@ -329,7 +329,7 @@ internal sealed class ActivationService
     /// </summary>
     public bool TryStoredKey()
     {
-        string Data = AppState.Profile.agm;
+        string Data = AppState.Session.SerialKey;
         if ((Data != string.Empty) && TryActivate(Data))
         {
             return true;

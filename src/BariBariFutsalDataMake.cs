@@ -41,18 +41,18 @@ public sealed class EntryForm : Form
         LoadSettings();
         // Message lookups take a group and an item number. Group 5 holds this form's captions and
         // results, and group 6 item 1 holds its title.
-        Text = AppState.Messages.se(6, 1);
-        button2.Text = AppState.Messages.se(5, 1);
-        button3.Text = AppState.Messages.se(5, 3);
+        Text = AppState.Strings.GetString(6, 1);
+        button2.Text = AppState.Strings.GetString(5, 1);
+        button3.Text = AppState.Strings.GetString(5, 3);
 
-        label5.Text = AppState.Messages.se(5, 10);
-        label6.Text = AppState.Messages.se(5, 11);
-        label7.Text = AppState.Messages.se(5, 13);
-        label8.Text = AppState.Messages.se(5, 14);
-        label9.Text = AppState.Messages.se(5, 15);
-        label10.Text = AppState.Messages.se(5, 16);
+        label5.Text = AppState.Strings.GetString(5, 10);
+        label6.Text = AppState.Strings.GetString(5, 11);
+        label7.Text = AppState.Strings.GetString(5, 13);
+        label8.Text = AppState.Strings.GetString(5, 14);
+        label9.Text = AppState.Strings.GetString(5, 15);
+        label10.Text = AppState.Strings.GetString(5, 16);
 
-        label12.Text = AppState.Messages.se(5, 12);
+        label12.Text = AppState.Strings.GetString(5, 12);
     }
 
 
@@ -62,7 +62,7 @@ public sealed class EntryForm : Form
     /// </summary>
     private void LoadSettings()
     {
-        textBox2.Text = AppState.Profile.agr;
+        textBox2.Text = AppState.Session.EntryName;
 
         // The order of these items is the order shown in the list. Index 0 is the default
         // selection, so the first item has to stay first.
@@ -279,9 +279,9 @@ public sealed class EntryForm : Form
         comboBox1.Items.Add(StringDecoder.tg(1912870838));
 
         // テキストボックスの初期文字
-        if (!string.IsNullOrEmpty(AppState.Profile.agq))
+        if (!string.IsNullOrEmpty(AppState.Session.EntryText))
         {
-            textBox1.Text = AppState.Profile.agq;
+            textBox1.Text = AppState.Session.EntryText;
         }
         else
         {
@@ -294,12 +294,12 @@ public sealed class EntryForm : Form
         comboBox1.SelectedIndex = 0;
 
         // 設定保存してた選択肢の紐付け
-        Converter.my(comboBox3, AppState.Profile.agp);
-        Converter.my(comboBox2, AppState.Profile.agu);
-        Converter.my(comboBox1, AppState.Profile.agv);
+        Converter.SelectComboItem(comboBox3, AppState.Session.EntryPlace);
+        Converter.SelectComboItem(comboBox2, AppState.Session.EntryNumber);
+        Converter.SelectComboItem(comboBox1, AppState.Session.EntryKind);
         // textBox3 gets no default, so an empty saved value stays empty.
-        textBox3.Text = AppState.Profile.ags;
-        textBox4.Text = AppState.Profile.agt;
+        textBox3.Text = AppState.Session.EntryMessage;
+        textBox4.Text = AppState.Session.EntryNote;
 
         // This uses an empty check, unlike the IsNullOrEmpty test used for textBox1. Assigning
         // null to a TextBox Text yields an empty string, so a null profile value also falls back
@@ -320,15 +320,15 @@ public sealed class EntryForm : Form
         ServerClient danzi = new ServerClient();
 
         // 保存する
-        AppState.Profile.agr = textBox2.Text;
+        AppState.Session.EntryName = textBox2.Text;
         // With DropDownList style, Text is the displayed item. That text is saved, not the index,
         // so reordering or renaming list items changes what the next load can match.
-        AppState.Profile.agp = comboBox3.Text;
-        AppState.Profile.agq = textBox1.Text;
-        AppState.Profile.ags = textBox3.Text;
-        AppState.Profile.agt = textBox4.Text;
-        AppState.Profile.agu = comboBox2.Text;
-        AppState.Profile.agv = comboBox1.Text;
+        AppState.Session.EntryPlace = comboBox3.Text;
+        AppState.Session.EntryText = textBox1.Text;
+        AppState.Session.EntryMessage = textBox3.Text;
+        AppState.Session.EntryNote = textBox4.Text;
+        AppState.Session.EntryNumber = comboBox2.Text;
+        AppState.Session.EntryKind = comboBox1.Text;
 
 
         // Config is loaded only after the profile is updated, right before SaveRecord.
@@ -338,14 +338,14 @@ public sealed class EntryForm : Form
         // only a message is shown, and the form stays open so the user can retry.
         if (danzi.SaveRecord() == true)
         {
-            AppState.Profile.ago = danzi.recordId;
+            AppState.Session.RecordId = danzi.recordId;
             // Message 5,6 is shown on a successful save and 5,7 on a failed one.
-            MessageBox.Show(AppState.Messages.se(5, 6));
+            MessageBox.Show(AppState.Strings.GetString(5, 6));
             Close();
         }
         else
         {
-            MessageBox.Show(AppState.Messages.se(5, 7));
+            MessageBox.Show(AppState.Strings.GetString(5, 7));
         }
     }
 
@@ -601,8 +601,8 @@ public sealed class EntryForm : Form
 
 
 /// <summary>
-/// Small info window. Its label is built on load from a message-table text, AppState.kf and
-/// AppState.AppInfo.qf.
+/// Small info window. Its label is built on load from a message-table text, AppState.Mode and
+/// AppState.Session.AppName.
 /// </summary>
 public sealed class MessageForm : Form
 {
@@ -632,10 +632,10 @@ public sealed class MessageForm : Form
     {
         // Captions come from message group 10, except the button caption, which is item 3 of group
         // 3.
-        Text = AppState.Messages.se(10, 1);
-        button1.Text = AppState.Messages.se(3, 3);
-        label1.Text = AppState.Messages.se(10, 2) + AppState.kf.ToString();
-        label1.Text = label1.Text + StringDecoder.tg(1912870121) + AppState.AppInfo.qf;
+        Text = AppState.Strings.GetString(10, 1);
+        button1.Text = AppState.Strings.GetString(3, 3);
+        label1.Text = AppState.Strings.GetString(10, 2) + AppState.Mode.ToString();
+        label1.Text = label1.Text + StringDecoder.tg(1912870121) + AppState.Session.AppName;
     }
 
     protected override void Dispose(bool disposing)

@@ -39,14 +39,14 @@ public sealed class BatchLoader
 				}
 
 				this.isLoading = true;
-				this.Handles[i] = this.Driver.pl(this.Items[i]);
+				this.Handles[i] = this.Driver.Load(this.Items[i]);
 				if (i < this.Handles.Length)
 				{
-					this.Driver.amc(this.Handles[i]);
-					this.Driver.amk(this.Handles[i], this.Delay);
+					this.Driver.PlayById(this.Handles[i]);
+					this.Driver.SetVolume(this.Handles[i], this.Delay);
 					while (true)
 					{
-						if (this.isCancelled || this.Driver.amd(this.Handles[i]))
+						if (this.isCancelled || this.Driver.IsStopped(this.Handles[i]))
 						{
 							break;
 						}
@@ -83,7 +83,7 @@ public sealed class BatchLoader
 			}
 			for (int i = 0; i < this.Handles.Length; i++)
 			{
-				this.Driver.amg(this.Handles[i]);
+				this.Driver.StopById(this.Handles[i]);
 			}
 		}
 		catch

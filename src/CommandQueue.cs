@@ -42,7 +42,7 @@ public sealed class CommandQueue {
     {
         int i;
         for (i = 0; i < commands.Count; i++) {
-            commands [i].lc = 0;
+            commands [i].Start = 0;
         }
     }
 
@@ -54,9 +54,9 @@ public sealed class CommandQueue {
         // the same. For example, times 5000 and 5300 rebased to 100 become 100 and 400.
         for (i = 0; i < commands.Count; i++) {
             if (wtm < 0) {
-                wtm = commands [i].lc;
+                wtm = commands [i].Start;
             }
-            commands [i].lc = commands [i].lc - wtm + iTime;
+            commands [i].Start = commands [i].Start - wtm + iTime;
         }
     }
     // コマンド追加
@@ -75,12 +75,12 @@ public sealed class CommandQueue {
         QueuedCommand command = new QueuedCommand ();
         // Stores an absolute TickCount deadline. TickCount wraps after about 24.9 days, which can
         // make deadlines look already passed or very far away.
-        command.lc = Environment.TickCount + iTime;
-        command.ld = kind;
-        command.le = iSw;
-        command.lf = value1;
-        command.lg = value2;
-        command.lh = value3;
+        command.Start = Environment.TickCount + iTime;
+        command.Source = kind;
+        command.Index = iSw;
+        command.Low = value1;
+        command.High = value2;
+        command.End = value3;
         commands.Add (command);
     }
     //発動時刻を過ぎたコマンドを取り出す
@@ -91,13 +91,13 @@ public sealed class CommandQueue {
             QueuedCommand y = commands [i];
             // A time of 0, set by ResetTimes, means fire now. Commands are taken in list order,
             // not in order of their deadlines.
-            if (Environment.TickCount >= y.lc || y.lc == 0) {
-                kind = y.ld;
-                iSw = y.le;
-                value1 = y.lf;
-                value2 = y.lg;
-                value3 = y.lh;
-                if (y.lc == 0) {
+            if (Environment.TickCount >= y.Start || y.Start == 0) {
+                kind = y.Source;
+                iSw = y.Index;
+                value1 = y.Low;
+                value2 = y.High;
+                value3 = y.End;
+                if (y.Start == 0) {
                     immediate = true;
                 }
                 commands.RemoveAt (i);
@@ -112,11 +112,11 @@ public sealed class CommandQueue {
         // Iterates backwards so that RemoveAt does not skip the next item.
         for (int i = commands.Count - 1; i > -1; i--) {
             QueuedCommand y = commands [i];
-            if (y.ld == kind) {
-                if (iSw < 0 || y.le == iSw) {
-                    if (value1 < 0 || y.lf == value1) {
-                        if (value2 < 0 || y.lg == value2) {
-                            if (value3 < 0 || y.lh == value3) {
+            if (y.Source == kind) {
+                if (iSw < 0 || y.Index == iSw) {
+                    if (value1 < 0 || y.Low == value1) {
+                        if (value2 < 0 || y.High == value2) {
+                            if (value3 < 0 || y.End == value3) {
                                 commands.RemoveAt (i);
                             }
                         }

@@ -70,13 +70,13 @@ class DataFileReader
 		{
 			if (i >= sOut.Length - 1) break;
 			if (i == 0)
-				csv.Wins = Converter.aky(sOut[0]);
+				csv.Wins = Converter.ParseIntSafe(sOut[0]);
 			if (i == 1)
-				csv.Draws = Converter.aky(sOut[1]);
+				csv.Draws = Converter.ParseIntSafe(sOut[1]);
 			if (i == 2)
-				csv.Losses = Converter.aky(sOut[2]);
+				csv.Losses = Converter.ParseIntSafe(sOut[2]);
 			if (i == 3)
-				csv.Goals = Converter.aky(sOut[3]);
+				csv.Goals = Converter.ParseIntSafe(sOut[3]);
 		}
 		csv.Label = sOut[i];
 		return csv;
@@ -98,7 +98,7 @@ class DataFileReader
 
 		// Fewer than two matching rows returns 1, not the value of the single match.
 		if (conutIndexs.Count < 2) return 1;
-		int outRand = Converter.mz(conutIndexs.Count);
+		int outRand = Converter.RandomBelow(conutIndexs.Count);
 
 		return conutIndexs[outRand];
 	}

@@ -46,7 +46,7 @@ internal sealed class DataStore {
         for (int i = 0; i < Teams.Length; i++) {
             // Names stored in the XML are replaced on every load, using 1-based indexes: array
             // slot 0 asks for name 1.
-            Teams [i].name = Launcher.Loader.aos (i + 1);
+            Teams [i].name = Launcher.Loader.FormatFirstLine (i + 1);
         }
         return (teamDatas);
     }
@@ -72,11 +72,11 @@ internal sealed class DataStore {
         PlayerRecord[] data = new PlayerRecord[datas.Length];
         for (int i=0; i<data.Length; i++) {
             data[i] = new PlayerRecord ();
-            data[i].mh = datas[i];
+            data[i].HomePlayer = datas[i];
             // The team and name read from the file are overwritten with the requested team and a
             // name looked up by player number.
-            data[i].mh.team = team;
-            data[i].mh.name = Launcher.Loader.aot (data [i].mh.no);
+            data[i].HomePlayer.team = team;
+            data[i].HomePlayer.name = Launcher.Loader.FormatSecondLine (data [i].HomePlayer.no);
         }
         Players = data;
         return data;
@@ -99,7 +99,7 @@ internal sealed class DataStore {
         name = name.Substring (iribun + 1);
         iribun = name.IndexOf (".");
         name = name.Substring (0, iribun);
-        return Converter.aky (name);
+        return Converter.ParseIntSafe (name);
     }
     //ファイル名から名前部分取得
     private string getLargeDataName (string name)

@@ -15,6 +15,12 @@ public sealed class DataStore2
     public DataView                view;
     public int                     mode;
 
+    public static class QueryMode
+    {
+        public const int SELECT = 0;
+        public const int READER = 1;
+    }
+
     public DataStore2()
     {
         ;

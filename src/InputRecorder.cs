@@ -147,7 +147,7 @@ public sealed class InputRecorder: UserControl
         // While paused, commands are never stored with a loop flag.
         if (this.IsPaused)
             sLoop = 0;
-        AppState.kh.ha("ChangeSquare:" + nid.ToString() + ":" + x.ToString() + ":" + y.ToString() + ":" + x2.ToString() + ":" + y2.ToString() + ":" + sLoop.ToString());
+        AppState.Profile2.WriteEntry("ChangeSquare:" + nid.ToString() + ":" + x.ToString() + ":" + y.ToString() + ":" + x2.ToString() + ":" + y2.ToString() + ":" + sLoop.ToString());
         this.Track.Enqueue(nid, x, y, x2, y2, sLoop);
     }
     public void OnEvent(CommandKind nid, int x, int y, int x2, int y2, int sLoop)
@@ -243,11 +243,11 @@ public sealed class InputRecorder: UserControl
             for (j = 0; j < eachParamas.Length; j++)
             {
                 this.ScratchTrack.Enqueue(
-                    (CommandKind)Converter.aky(eachParamas[0]),
-                    Converter.aky(eachParamas[1]),
-                    Converter.aky(eachParamas[2]),
-                    Converter.aky(eachParamas[3]),
-                    Converter.aky(eachParamas[4]));
+                    (CommandKind)Converter.ParseIntSafe(eachParamas[0]),
+                    Converter.ParseIntSafe(eachParamas[1]),
+                    Converter.ParseIntSafe(eachParamas[2]),
+                    Converter.ParseIntSafe(eachParamas[3]),
+                    Converter.ParseIntSafe(eachParamas[4]));
                 ret = true;
             }
         }

@@ -37,12 +37,12 @@ using System.Threading;
 		/// <param name="e"></param>
         private void KeyDialog_Load(object sender, EventArgs e)
         {
-            labelCaption.Text = AppState.Strings.GetText(3, 1);
-            buttonCheck.Text = AppState.Strings.GetText(3, 2);
-            buttonCancel.Text = AppState.Strings.GetText(3, 3);
-            buttonPaste.Text = AppState.Strings.GetText(3, 4);
-            buttonDebug.Text = AppState.Strings.GetText(3, 5);
-            AppState.License.ActivationCode = string.Empty;
+            labelCaption.Text = AppState.Strings.GetString(3, 1);
+            buttonCheck.Text = AppState.Strings.GetString(3, 2);
+            buttonCancel.Text = AppState.Strings.GetString(3, 3);
+            buttonPaste.Text = AppState.Strings.GetString(3, 4);
+            buttonDebug.Text = AppState.Strings.GetString(3, 5);
+            AppState.License.DecodedCode = string.Empty;
 
             this.AccessibleName = this.Text;
 
@@ -74,8 +74,8 @@ using System.Threading;
             //復号化成功した場合
             if (service.HasValidPrefix())
             {
-                AppState.License.ActivationCode = service.ExtractNumericCode();
-                if (AppState.License.ActivationCode != string.Empty)
+                AppState.License.DecodedCode = service.ExtractNumericCode();
+                if (AppState.License.DecodedCode != string.Empty)
                 {
                     return true;
                 }
@@ -85,7 +85,7 @@ using System.Threading;
             if (attemptCount > 5)
             {
                 //もうだめぽ
-                MessageBox.Show(AppState.Strings.GetText(3, 6));
+                MessageBox.Show(AppState.Strings.GetString(3, 6));
                 return true;
             }
             attemptCount++;
@@ -103,7 +103,7 @@ using System.Threading;
 
 			if (textBoxPassword.Text.Length < 3)
 			{
-				MessageBox.Show(AppState.Strings.GetText(3, 7));
+				MessageBox.Show(AppState.Strings.GetString(3, 7));
 				return;
 			}
 			timerAuth.Enabled = true;
@@ -195,7 +195,7 @@ using System.Threading;
                 DialogResult = DialogResult.OK; AppState.Session.SerialKey = textBoxPassword.Text; ; return;
             }
 
-            MessageBox.Show(AppState.Strings.GetText(3, 8));
+            MessageBox.Show(AppState.Strings.GetString(3, 8));
 
         }
 		

@@ -28,22 +28,22 @@ static class Launcher
     {
         AppKey = StringDecoder.tg(1912892305);
 
-        AppState.km = true;
+        AppState.UseAlternateLayout = true;
         StartupGate gate = new StartupGate();
-        if (gate.ky(1) == false)
+        if (gate.TryStartApplication(1) == false)
         {
             return;
         }
 
         Settings = new DetailCatalog();
-        Settings.LoadAllEntries(AppState.kc.yq);
+        Settings.LoadAllEntries(AppState.SecondarySave.BasePath);
 
         Loader = new RecordIndex();
-        Loader.SaveAllLists(AppState.kb.yq);
+        Loader.SaveAllLists(AppState.PrimarySave.BasePath);
 
         Session = new DataStore();
 
-        DataDirectory = AppState.jl + StringDecoder.tg(1912882884);
+        DataDirectory = AppState.AppDirectory + StringDecoder.tg(1912882884);
 
         System.IO.Directory.CreateDirectory(DataDirectory);
 
@@ -58,7 +58,7 @@ static class Launcher
         if ((SavedPath == null) || (SavedPath == string.Empty))
         {
             SavedPath = reader.ReadSetting(Constants.DefaultName + StringDecoder.tg(1912892327));
-            AppState.jr += StringDecoder.tg(1912892327);
+            AppState.UserDataRoot += StringDecoder.tg(1912892327);
         }
 
         ProcessNames = new string[3];
@@ -69,6 +69,7 @@ static class Launcher
         Application.EnableVisualStyles();
         Application.SetCompatibleTextRenderingDefault(false);
         Application.Run(new MainForm());
+        AppState.Session.SaveMain();
     }
 
     static public string[] GetSubdirectories(string path, string pattern)

@@ -44,11 +44,11 @@ public sealed class MainForm : Form
 
         LoadGridData( path );
         string tempPath = Launcher.CreateTempDirectory();
-        Launcher.Session.et = tempPath;
-        Launcher.Session.ew();
+        Launcher.Session.DataFolder = tempPath;
+        Launcher.Session.SaveAll();
 
         GameForm game = new GameForm();
-        game.tn = Launcher.FindFreePath( Launcher.DataDirectory );
+        game.SavePath = Launcher.FindFreePath( Launcher.DataDirectory );
         game.ShowDialog();
     }
 
@@ -99,12 +99,12 @@ public sealed class MainForm : Form
 
         Launcher.Retries = dataFile.ReadInt( tempPath );
 
-        Launcher.Session.et = tempPath;
+        Launcher.Session.DataFolder = tempPath;
 
         GameForm game = new GameForm();
 
-        game.tq = dialog.ConfirmedDelete;
-        game.tn = sourcePath;
+        game.DeleteAll = dialog.ConfirmedDelete;
+        game.SavePath = sourcePath;
 
         game.ShowDialog();
     }

@@ -53,7 +53,7 @@ public sealed class MainForm2 : Form
 
 	private void OnFormLoad(object sender, EventArgs e)
 	{
-		if (AppState.Profile == null)
+		if (AppState.Session == null)
 		{
 			return;
 		}
@@ -64,21 +64,21 @@ public sealed class MainForm2 : Form
 			{
 				return;
 			}
-			if (this.LoadOrStartGame(false, AppState.Profile.agx))
+			if (this.LoadOrStartGame(false, AppState.Session.ChosenName))
 			{
 				return;
 			}
 		}
 
-		if (AppState.Messages != null)
+		if (AppState.Strings != null)
 		{
-			this.Text = AppState.Messages.se(1, 1);
+			this.Text = AppState.Strings.GetString(1, 1);
 		}
 
 		int latest = this.FindLatestSlot();
-		if (AppState.Profile != null && AppState.Profile.agz != latest)
+		if (AppState.Session != null && AppState.Session.LatestSlot != latest)
 		{
-			AppState.Profile.agz = latest;
+			AppState.Session.LatestSlot = latest;
 			this.LoadLatestSave();
 		}
 	}
@@ -90,95 +90,95 @@ public sealed class MainForm2 : Form
 		ToolStripMenuItem item;
 
 		parent = new ToolStripMenuItem();
-		parent.Text = AppState.Messages.se(1, 3);
+		parent.Text = AppState.Strings.GetString(1, 3);
 
 		item = new ToolStripMenuItem();
-		item.Text = AppState.Messages.se(1, 4);
+		item.Text = AppState.Strings.GetString(1, 4);
 		item.Click += new EventHandler(this.OnNewEntryClick);
 		parent.DropDownItems.Add(item);//サブメニューに追加
 
 		item = new ToolStripMenuItem();
-		item.Text = AppState.Messages.se(1, 5);
+		item.Text = AppState.Strings.GetString(1, 5);
 		item.Click += new EventHandler(this.OnAddClick);
 		parent.DropDownItems.Add(item);//サブメニューに追加
 
 		menu.Items.Add(parent);//メニューに追加
 
 		parent = new ToolStripMenuItem();
-		parent.Text = AppState.Messages.se(1, 6);
+		parent.Text = AppState.Strings.GetString(1, 6);
 
 		item = new ToolStripMenuItem();
-		item.Text = AppState.Messages.se(1, 7);
+		item.Text = AppState.Strings.GetString(1, 7);
 		item.Click += new EventHandler(this.OnOpenFirstClick);
 		parent.DropDownItems.Add(item);
 
 		item = new ToolStripMenuItem();
-		item.Text = AppState.Messages.se(1, 8);
+		item.Text = AppState.Strings.GetString(1, 8);
 		item.Click += new EventHandler(this.OnOpenSecondClick);
 		parent.DropDownItems.Add(item);
 
 		menu.Items.Add(parent);//メニューに追加
 
 		parent = new ToolStripMenuItem();
-		parent.Text = AppState.Messages.se(1, 20);
+		parent.Text = AppState.Strings.GetString(1, 20);
 
 		item = new ToolStripMenuItem();
-		item.Text = AppState.Messages.se(1, 21);
+		item.Text = AppState.Strings.GetString(1, 21);
 		item.Click += new EventHandler(this.OnSelectDefaultClick);
 		parent.DropDownItems.Add(item);
 
 		item = new ToolStripMenuItem();
-		item.Text = AppState.Messages.se(1, 22);
+		item.Text = AppState.Strings.GetString(1, 22);
 		item.Click += new EventHandler(this.OnSelectAltClick);
 		parent.DropDownItems.Add(item);
 
 		menu.Items.Add(parent);
 
 		parent = new ToolStripMenuItem();
-		parent.Text = AppState.Messages.se(1, 9);
+		parent.Text = AppState.Strings.GetString(1, 9);
 
 		item = new ToolStripMenuItem();
-		item.Text = AppState.Messages.se(1, 10);
+		item.Text = AppState.Strings.GetString(1, 10);
 		item.Click += new EventHandler(this.OnOpenUrlClick);
 		parent.DropDownItems.Add(item);
 
 		item = new ToolStripMenuItem();
-		item.Text = AppState.Messages.se(1, 17);
+		item.Text = AppState.Strings.GetString(1, 17);
 		item.Click += new EventHandler(this.OnSettingsClick);
 		parent.DropDownItems.Add(item);
 
 		item = new ToolStripMenuItem();
-		item.Text = AppState.Messages.se(1, 11);
+		item.Text = AppState.Strings.GetString(1, 11);
 		item.Click += new EventHandler(this.OnOpenStandardClick);
 		parent.DropDownItems.Add(item);
 
 		item = new ToolStripMenuItem();
-		item.Text = AppState.Messages.se(1, 23);
+		item.Text = AppState.Strings.GetString(1, 23);
 		item.Click += new EventHandler(this.OnOpenExtraClick);
 		parent.DropDownItems.Add(item);
 
 		item = new ToolStripMenuItem();
-		item.Text = AppState.Messages.se(1, 12);
+		item.Text = AppState.Strings.GetString(1, 12);
 		item.Click += new EventHandler(this.OnRunClick);
 		parent.DropDownItems.Add(item);
 
 		item = new ToolStripMenuItem();
-		item.Text = AppState.Messages.se(1, 16);
+		item.Text = AppState.Strings.GetString(1, 16);
 		item.Click += new EventHandler(this.OnConfigureClick);
 		parent.DropDownItems.Add(item);
 
 		item = new ToolStripMenuItem();
-		item.Text = AppState.Messages.se(1, 24, StringDecoder.tg(1912870004));
+		item.Text = AppState.Strings.GetStringOrDefault(1, 24, StringDecoder.tg(1912870004));
 		item.Click += new EventHandler(this.OnEditRecordsClick);
 		parent.DropDownItems.Add(item);
 
 		item = new ToolStripMenuItem();
-		item.Text = AppState.Messages.se(1, 14);
+		item.Text = AppState.Strings.GetString(1, 14);
 		item.Click += new EventHandler(this.OnLaunchClick);
 		parent.DropDownItems.Add(item);
 
 		item = new ToolStripMenuItem();
-		item.Text = AppState.Messages.se(1, 13);
+		item.Text = AppState.Strings.GetString(1, 13);
 		item.Click += new EventHandler(this.OnToggleFlagClick);
 		parent.DropDownItems.Add(item);
 
@@ -187,9 +187,9 @@ public sealed class MainForm2 : Form
 
 	public void OnNewEntryClick(object sender, EventArgs e)
 	{
-		if (AppState.Profile.agm == string.Empty)
+		if (AppState.Session.SerialKey == string.Empty)
 		{
-			MessageBox.Show(AppState.Messages.se(3, 6));
+			MessageBox.Show(AppState.Strings.GetString(3, 6));
 			return;
 		}
 
@@ -201,12 +201,12 @@ public sealed class MainForm2 : Form
 	{
 		this.ClearPlaybackFlags();
 
-		if (AppState.Profile.agr == string.Empty)
+		if (AppState.Session.EntryName == string.Empty)
 		{
 			this.OnNewEntryClick(null, null);
-			if (AppState.Profile.agr == string.Empty)
+			if (AppState.Session.EntryName == string.Empty)
 			{
-				MessageBox.Show(AppState.Messages.se(5, 8));
+				MessageBox.Show(AppState.Strings.GetString(5, 8));
 				return;
 			}
 		}
@@ -231,17 +231,17 @@ public sealed class MainForm2 : Form
 
 	public void OnSelectDefaultClick(object sender, EventArgs e)
 	{
-		this.OpenUrl(this.Board.AppendCommonQuery(PresetIds.nx));
+		this.OpenUrl(this.Board.AppendCommonQuery(PresetIds.DefaultValue));
 	}
 
 	public void OnSelectAltClick(object sender, EventArgs e)
 	{
-		this.OpenUrl(this.Board.AppendCommonQuery(PresetIds.nw));
+		this.OpenUrl(this.Board.AppendCommonQuery(PresetIds.AlternateValue));
 	}
 
 	public void OnOpenUrlClick(object sender, EventArgs e)
 	{
-		this.OpenUrl(AppState.jo + StringDecoder.tg(1912869762));
+		this.OpenUrl(AppState.SelectedDataPath + StringDecoder.tg(1912869762));
 	}
 
 	public void OnSettingsClick(object sender, EventArgs e)
@@ -264,12 +264,12 @@ public sealed class MainForm2 : Form
 	{
 		string choice = string.Empty;
 
-		if (AppState.Profile.agr == string.Empty)
+		if (AppState.Session.EntryName == string.Empty)
 		{
 			this.OnNewEntryClick(null, null);
-			if (AppState.Profile.agr == string.Empty)
+			if (AppState.Session.EntryName == string.Empty)
 			{
-				MessageBox.Show(AppState.Messages.se(5, 8));
+				MessageBox.Show(AppState.Strings.GetString(5, 8));
 				return false;
 			}
 		}
@@ -280,7 +280,7 @@ public sealed class MainForm2 : Form
 		dialog.ShowDialog();
 		if (dialog.DialogResult == DialogResult.OK)
 		{
-			choice = dialog.kq;
+			choice = dialog.Result;
 		}
 
 		return this.Board.SubmitRegistration(value1, value2, value3, value4, value5, value6, value7, value8, value9, text1, text2, text3, text4, text5, choice);
@@ -293,32 +293,32 @@ public sealed class MainForm2 : Form
 
 	public void OnToggleFlagClick(object sender, EventArgs e)
 	{
-		if (AppState.Profile.agw)
+		if (AppState.Session.Grayscale)
 		{
-			AppState.Profile.agw = false;
+			AppState.Session.Grayscale = false;
 		} else {
-			AppState.Profile.agw = true;
+			AppState.Session.Grayscale = true;
 		}
-		MessageBox.Show(AppState.Messages.se(7, 1));
+		MessageBox.Show(AppState.Strings.GetString(7, 1));
 	}
 
 	public void OnEditRecordsClick(object sender, EventArgs e)
 	{
 		StartupGate gate = new StartupGate();
-		gate.kz(AppState.jx);
-		gate.kz(AppState.jy);
-		gate.akb();
+		gate.LoadSlot(AppState.SlotPrimary);
+		gate.LoadSlot(AppState.SlotSecondary);
+		gate.SyncSlots();
 	}
 
 	public void OnConfigureClick(object sender, EventArgs e)
 	{
 		SelectionDialog form = new SelectionDialog();
-		form.Items = AppState.kn();
+		form.Items = AppState.GetSaveNames();
 		form.ShowDialog();
 		if (form.DialogResult == DialogResult.OK)
 		{
-			AppState.Profile.agx = form.SelectedValue;
-			MessageBox.Show(AppState.Messages.se(1, 18));
+			AppState.Session.ChosenName = form.SelectedValue;
+			MessageBox.Show(AppState.Strings.GetString(1, 18));
 		}
 	}
 
@@ -329,14 +329,14 @@ public sealed class MainForm2 : Form
 
 	public bool LaunchSession(string fileName)
 	{
-		return this.LaunchProcess(fileName, AppState.jl, AppState.jl + StringDecoder.tg(1912883187) + Constants.DefaultName + StringDecoder.tg(1912882803), ConfigStrings.LabelPrimary);
+		return this.LaunchProcess(fileName, AppState.AppDirectory, AppState.AppDirectory + StringDecoder.tg(1912883187) + Constants.DefaultName + StringDecoder.tg(1912882803), ConfigStrings.LabelPrimary);
 	}
 
 	public bool PrepareAndLaunch(string fileName, string name)
 	{
-		string folder = AppState.jq + StringDecoder.tg(1912883187) + name;
+		string folder = AppState.DataRoot + StringDecoder.tg(1912883187) + name;
 		Directory.CreateDirectory(folder);
-		return this.LaunchProcess(fileName, folder, AppState.jl + StringDecoder.tg(1912883187) + Constants.DefaultName + StringDecoder.tg(1912882803), ConfigStrings.LabelTertiary + name);
+		return this.LaunchProcess(fileName, folder, AppState.AppDirectory + StringDecoder.tg(1912883187) + Constants.DefaultName + StringDecoder.tg(1912882803), ConfigStrings.LabelTertiary + name);
 	}
 
 	public bool LaunchProcess(string fileName, string folder, string settingsPath, string label)
@@ -431,7 +431,7 @@ public sealed class MainForm2 : Form
 
 	public void ReportStep(int first, int second, int[] data)
 	{
-		if (AppState.ki == 1)
+		if (AppState.ErrorState == 1)
 		{
 			int i;
 			string text = string.Empty;
@@ -439,7 +439,7 @@ public sealed class MainForm2 : Form
 			{
 				text = text + StringDecoder.tg(1912892313) + data[i].ToString();
 			}
-			AppState.kh.ha(StringDecoder.tg(1912869804) + first.ToString() + StringDecoder.tg(1912892313) + second.ToString() + text);
+			AppState.Profile2.WriteEntry(StringDecoder.tg(1912869804) + first.ToString() + StringDecoder.tg(1912892313) + second.ToString() + text);
 		}
 
 		//記録
@@ -491,18 +491,18 @@ public sealed class MainForm2 : Form
 			UpdateChecker checker = new UpdateChecker();
 			checker.MinimumVersion = this.ExtraArguments;
 
-			string savePath = AppState.jr + StringDecoder.tg(1912882740);
+			string savePath = AppState.UserDataRoot + StringDecoder.tg(1912882740);
 
-			if (!checker.TryConnect(ConfigStrings.LabelSecondary + StringDecoder.tg(1912897488) + AppState.Profile.agm))
+			if (!checker.TryConnect(ConfigStrings.LabelSecondary + StringDecoder.tg(1912897488) + AppState.Session.SerialKey))
 			{
 				return false;
 			}
 
-			checker.TryLoadManifests(ConfigStrings.LabelPrimary, AppState.jl);
+			checker.TryLoadManifests(ConfigStrings.LabelPrimary, AppState.AppDirectory);
 
 			if (checker.NeedsUpdate(0))
 			{
-				if (MessageBox.Show(AppState.Messages.se(1, 2), StringDecoder.tg(1912882798), MessageBoxButtons.YesNo) == DialogResult.Yes)
+				if (MessageBox.Show(AppState.Strings.GetString(1, 2), StringDecoder.tg(1912882798), MessageBoxButtons.YesNo) == DialogResult.Yes)
 				{
 					checker.TryDownloadFile(ConfigStrings.LabelSecondary + StringDecoder.tg(1912882786), savePath);
 					this.LaunchSession(savePath);
@@ -512,7 +512,7 @@ public sealed class MainForm2 : Form
 			}
 			else if (showMessage)
 			{
-				MessageBox.Show(AppState.Messages.se(1, 15));
+				MessageBox.Show(AppState.Strings.GetString(1, 15));
 			}
 		} catch (Exception) {
 			return false;
@@ -546,8 +546,8 @@ public sealed class MainForm2 : Form
 				this.ExtraArguments = string.Empty;
 			}
 
-			string savePath = AppState.jr + StringDecoder.tg(1912882740);
-			checker.TryLoadManifests(ConfigStrings.LabelTertiary, AppState.jq);
+			string savePath = AppState.UserDataRoot + StringDecoder.tg(1912882740);
+			checker.TryLoadManifests(ConfigStrings.LabelTertiary, AppState.DataRoot);
 			if (!choose)
 			{
 				if (!checker.NeedsUpdate(1))
@@ -559,8 +559,8 @@ public sealed class MainForm2 : Form
 					return false;
 				}
 				checker.TryDownloadFile(ConfigStrings.LabelSecondary + StringDecoder.tg(1912882786), savePath);
-				checker.TrySaveLocalEntry(AppState.jq, version);
-				this.PrepareAndLaunch(savePath, AppState.Profile.agx);
+				checker.TrySaveLocalEntry(AppState.DataRoot, version);
+				this.PrepareAndLaunch(savePath, AppState.Session.ChosenName);
 				this.Close();
 				return true;
 			}
@@ -596,11 +596,11 @@ public sealed class MainForm2 : Form
 		int number = 0;
 		try
 		{
-			if (!Directory.Exists(AppState.jp))
+			if (!Directory.Exists(AppState.SelectedDataFile))
 			{
 				return 0;
 			}
-			string[] files = Directory.GetFiles(AppState.jp, StringDecoder.tg(1912869811));
+			string[] files = Directory.GetFiles(AppState.SelectedDataFile, StringDecoder.tg(1912869811));
 			if (files.Length == 0)
 			{
 				return 0;
@@ -611,7 +611,7 @@ public sealed class MainForm2 : Form
 				fileName = text;
 				fileName = Path.GetFileName(fileName);
 				fileName = fileName.Substring(0, fileName.IndexOf('.'));
-				number = Converter.aky(fileName);
+				number = Converter.ParseIntSafe(fileName);
 				if (latest < number)
 				{
 					latest = number;
@@ -623,8 +623,8 @@ public sealed class MainForm2 : Form
 
 	public void LoadLatestSave()
 	{
-		string path = AppState.jp + StringDecoder.tg(1912883187) 
-			+ AppState.Profile.agz.ToString() + StringDecoder.tg(1912869828);
+		string path = AppState.SelectedDataFile + StringDecoder.tg(1912883187) 
+			+ AppState.Session.LatestSlot.ToString() + StringDecoder.tg(1912869828);
 		if (File.Exists(path))
 		{
 			this.OpenUrl(path);
@@ -633,13 +633,13 @@ public sealed class MainForm2 : Form
 
 	public void ConfirmAndSend(string[] values)
 	{
-		if (MessageBox.Show(AppState.Messages.se(13, 2), "出力", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) != DialogResult.Yes)
+		if (MessageBox.Show(AppState.Strings.GetString(13, 2), "出力", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) != DialogResult.Yes)
 		{
 			return;
 		}
 
-		AppState.kh.gz(values);
-		MessageBox.Show(AppState.Messages.se(13, 3));
+		AppState.Profile2.UploadFiles(values);
+		MessageBox.Show(AppState.Strings.GetString(13, 3));
 	}
 
 	protected override void Dispose(bool disposing)

@@ -29,7 +29,7 @@ public sealed class Player
 
     private SpeechEngine speech;
 
-    public int Mode = AppState.jt;
+    public int Mode = AppState.StateNone;
     /// <summary>
     /// The speech engine is created and initialized here, so GetItems and the speech modes work on
     /// a new instance.
@@ -59,13 +59,13 @@ public sealed class Player
 
     public void ResetEngine()
     {
-        this.driver.pj = DeviceDriver.pi;
+        this.driver.DefaultId = DeviceDriver.ActiveSlot;
     }
 
     public void ConnectHandle(IntPtr x)
     {
-        this.driver.pl(x);
-        this.driver.po(2000);
+        this.driver.Initialize(x);
+        this.driver.CutVoice(2000);
     }
     public void ApplyMode(int mode)
     {
@@ -78,7 +78,7 @@ public sealed class Player
     public void ApplyModeWithValue(int mode, string key)
     {
         this.speech.Shutdown();
-        if (mode == AppState.jv)
+        if (mode == AppState.StateSelected)
         {
             this.speech.SelectVoice(key);
         }
@@ -163,7 +163,7 @@ public sealed class Player
         // Stops everything through the driver first, so only this sound stays tracked.
         this.StopAll();
         string castPath = this.BasePath + "..\\wav\\" + p;
-        this.lastId = this.driver.po(castPath);
+        this.lastId = this.driver.PlayAndWait(castPath);
         this.soundIds.Add(this.lastId);
         return this.lastId;
     }
@@ -212,7 +212,7 @@ public sealed class Player
         if (list.IndexOf("\\") > 0) path = list;
         else path = this.BasePath + "..\\wav\\" + list;
 
-        this.lastId = this.driver.pm(path);
+        this.lastId = this.driver.Play(path);
         this.soundIds.Add(this.lastId);
         // The Volume field is passed as the level for the new sound.
         this.SetLevel(this.lastId, this.Volume);
@@ -223,21 +223,21 @@ public sealed class Player
         // とりあえず古いのは終わらす
         this.StopJobs();
         string castPath = this.BasePath + "..\\wav\\" + p;
-        this.lastId = this.driver.pn(castPath);
+        this.lastId = this.driver.PlayLoop(castPath);
         this.soundIds.Add(this.lastId);
         this.SetLevel(this.lastId, this.Volume);
     }
     public void SetChannel(int soundId, int vol)
     {
-        this.driver.amj(soundId, vol);
+        this.driver.SetPan(soundId, vol);
     }
     public void SetLevel(int soundId, int panp)
     {
-        this.driver.amk(soundId, panp);
+        this.driver.SetVolume(soundId, panp);
     }
     public void SetBalance(int soundId, int pitch)
     {
-        this.driver.aml(soundId, pitch);
+        this.driver.SetPitch(soundId, pitch);
     }
     /// <summary>
     /// Clipboard mode has nothing to stop. Speech mode stops only speech. Otherwise the batch is
@@ -245,8 +245,8 @@ public sealed class Player
     /// </summary>
     public void StopJobs()
     {
-        if (this.Mode == AppState.ju) return;
-        if (this.Mode == AppState.jv)
+        if (this.Mode == AppState.StateFilled) return;
+        if (this.Mode == AppState.StateSelected)
         {
             this.speech.StopSpeaking();
             return;
@@ -259,20 +259,20 @@ public sealed class Player
         if (this.soundIds.Count < 1) return;
         for (int i = 0; i < this.soundIds.Count; i++)
         {
-            this.driver.amg(this.soundIds[i]);
+            this.driver.StopById(this.soundIds[i]);
         }
         this.soundIds.Clear();
     }
     public void StopAll()
     {
-        if (this.Mode == AppState.ju) return;
-        if (this.Mode == AppState.jv)
+        if (this.Mode == AppState.StateFilled) return;
+        if (this.Mode == AppState.StateSelected)
         {
             this.speech.StopSpeaking();
             return;
         }
         // Stops through the driver as a whole rather than per id, then forgets the tracked ids.
-        this.driver.amh();
+        this.driver.ClearAll();
         this.soundIds.Clear();
         // 再生中音を停止する
         if (this.loader != null) this.loader.Cancel();
@@ -286,18 +286,18 @@ public sealed class Player
     /// </summary>
     public bool HandleOutput(String path)
     {
-        if (this.Mode != AppState.jt && path == string.Empty)
+        if (this.Mode != AppState.StateNone && path == string.Empty)
         {
             return false;
         }
-        if (this.Mode == AppState.ju)
+        if (this.Mode == AppState.StateFilled)
         {
             // クリップボード
             Clipboard.SetText(path);
             return true;
         }
         // エルモード
-        if (this.Mode == AppState.jv)
+        if (this.Mode == AppState.StateSelected)
         {
             this.speech.SpeakSilently(path);
             return true;

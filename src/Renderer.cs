@@ -72,7 +72,7 @@ internal sealed class Renderer {
     {
         // When this profile flag is set, text and fills are drawn black and white to match the
         // grayscale images from getImageW.
-        if (AppState.Profile.agw) {
+        if (AppState.Session.Grayscale) {
             PrimaryBrush = new SolidBrush (Color.White);
             SecondaryBrush = new SolidBrush (Color.White);
             AccentBrush = new SolidBrush (Color.White);
@@ -169,16 +169,16 @@ internal sealed class Renderer {
         // loaded again.
         for (i=0; i<drawImages.Count; i++) {
             wk = drawImages [i];
-            if (wk.jb == name) {
-                wk.ja = rec;
+            if (wk.Label == name) {
+                wk.Bounds = rec;
                 drawImages [i] = wk;
                 return i;
             }
         }
         RenderEntry dat = new RenderEntry ();
-        dat.jb = name;
-        dat.jc = LoadImage (name);
-        dat.ja = rec;
+        dat.Label = name;
+        dat.Thumbnail = LoadImage (name);
+        dat.Bounds = rec;
         drawImages.Add (dat);
         // A new entry returns its count, which is one more than its list index, while a reused
         // entry returns its index. For example, the first image added returns 1 but sits at index
@@ -190,7 +190,7 @@ internal sealed class Renderer {
     public Image LoadImage (string name)
     {
         Image retImage = null;
-        if (AppState.Profile.agw) {            
+        if (AppState.Session.Grayscale) {            
             retImage = getImageW (Constants.DefaultName + name);
         } else {
             // Image.FromFile keeps the file locked for as long as the image is alive and throws if
@@ -299,7 +299,7 @@ internal sealed class Renderer {
             // count-based values, a returned number can be one past the last index.
             if (imageNo < drawImages.Count) {
                 RenderEntry data = drawImages [imageNo];
-                Buffer.Graphics.DrawImage (data.jc, data.ja);
+                Buffer.Graphics.DrawImage (data.Thumbnail, data.Bounds);
             }
         }
         if (se == 0) {
@@ -377,7 +377,7 @@ internal sealed class Renderer {
                 // Matches by position in drawVisible, but updates drawImages at that same
                 // position, not at the image number itself.
                 RenderEntry wd = drawImages [i];
-                wd.ja = rec;
+                wd.Bounds = rec;
                 drawImages [i] = wd;
                 return;
             }
@@ -517,34 +517,34 @@ internal sealed class Renderer {
     // 描画 メニュー追加
     public void AddOptionRow (string[] title)
     {
-        AddOption (title [0], title [1], Converter.aky (title [2]));
+        AddOption (title [0], title [1], Converter.ParseIntSafe (title [2]));
     }
     // 描画 メニュー追加
     public void AddOptionRow (string[] title1, string[] title2)
     {
         // The display texts and contents are joined with full-width spaces, but the value is taken
         // only from the first row's third element.
-        AddOption (title1 [0] + "　" + title2 [0], title1 [1] + "　" + title2 [1], Converter.aky (title1 [2]));
+        AddOption (title1 [0] + "　" + title2 [0], title1 [1] + "　" + title2 [1], Converter.ParseIntSafe (title1 [2]));
     }
     // 描画 メニュー追加
     public void AddOptionRow (string[] title1, string[] title2, string[] title3)
     {
-        AddOption (title1 [0] + "　" + title2 [0] + "　" + title3 [0], title1 [1] + "　" + title2 [1] + "　" + title3 [1], Converter.aky (title1 [2]));
+        AddOption (title1 [0] + "　" + title2 [0] + "　" + title3 [0], title1 [1] + "　" + title2 [1] + "　" + title3 [1], Converter.ParseIntSafe (title1 [2]));
     }
     // 描画 メニュー追加
     public void AddOptionRow (string[] title1, string[] title2, string[] title3, string[] title4)
     {
-        AddOption (title1 [0] + "　" + title2 [0] + "　" + title3 [0] + "　" + title4 [0], title1 [1] + "　" + title2 [1] + "　" + title3 [1] + "　" + title4 [1], Converter.aky (title1 [2]));
+        AddOption (title1 [0] + "　" + title2 [0] + "　" + title3 [0] + "　" + title4 [0], title1 [1] + "　" + title2 [1] + "　" + title3 [1] + "　" + title4 [1], Converter.ParseIntSafe (title1 [2]));
     }
     // 描画 メニュー追加
     public void AddOptionRow (string[] title1, string[] title2, string[] title3, string[] title4, string[] title5)
     {
-        AddOption (title1 [0] + "　" + title2 [0] + "　" + title3 [0] + "　" + title4 [0] + "　" + title5 [0], title1 [1] + "　" + title2 [1] + "　" + title3 [1] + "　" + title4 [1] + "　" + title5 [1], Converter.aky (title1 [2]));
+        AddOption (title1 [0] + "　" + title2 [0] + "　" + title3 [0] + "　" + title4 [0] + "　" + title5 [0], title1 [1] + "　" + title2 [1] + "　" + title3 [1] + "　" + title4 [1] + "　" + title5 [1], Converter.ParseIntSafe (title1 [2]));
     }
     // 描画 メニュー追加
     public void AddOptionRow (string[] title1, string[] title2, string[] title3, string[] title4, string[] title5, string[] title6)
     {
-        AddOption (title1 [0] + "　" + title2 [0] + "　" + title3 [0] + "　" + title4 [0] + "　" + title5 [0] + "　" + title6 [0], title1 [1] + "　" + title2 [1] + "　" + title3 [1] + "　" + title4 [1] + "　" + title5 [1] + "　" + title6 [1], Converter.aky (title1 [2]));
+        AddOption (title1 [0] + "　" + title2 [0] + "　" + title3 [0] + "　" + title4 [0] + "　" + title5 [0] + "　" + title6 [0], title1 [1] + "　" + title2 [1] + "　" + title3 [1] + "　" + title4 [1] + "　" + title5 [1] + "　" + title6 [1], Converter.ParseIntSafe (title1 [2]));
     }
     // 描画 メニュー追加
     public void AddOption (string title1, string title2, int value)

@@ -99,8 +99,8 @@ public sealed class ScrollingTextPanel : UserControl
     }
     public void StartDisplay()
     {
-        AppState.kb.anr();
-        AppState.kb.anq(this.header, footer);
+        AppState.PrimarySave.StopJobs();
+        AppState.PrimarySave.StartFile(this.header, footer);
         // An empty target means the 2-second action timer is never started.
         if (this.actionTarget != string.Empty)
         {
@@ -178,7 +178,7 @@ public sealed class ScrollingTextPanel : UserControl
         this.actionTimer.Stop();
         if (this.actionTarget != string.Empty)
         {
-            AppState.jz.ans(this.actionTarget);
+            AppState.StartupSave.AddSingle(this.actionTarget);
         }
     }
 

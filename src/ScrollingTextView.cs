@@ -97,7 +97,7 @@ public sealed class ScrollingTextView : UserControl
 
 	public void AddItemFromArray(string[] texts)
 	{
-		this.AddItem(texts[0], texts[1], Converter.aky(texts[2]));
+		this.AddItem(texts[0], texts[1], Converter.ParseIntSafe(texts[2]));
 	}
 
 	public void AddItem(string text, string value, int id)
@@ -176,7 +176,7 @@ public sealed class ScrollingTextView : UserControl
 			return;
 		}
 
-		if (Converter.ng(e.KeyCode))
+		if (Converter.IsConfirmKey(e.KeyCode))
 		{
 			if (!this.keyPressed)
 			{
@@ -189,36 +189,36 @@ public sealed class ScrollingTextView : UserControl
 		}
 		this.keyPressed = false;
 
-		if (Converter.my(e.KeyCode)) { this.SelectedIndex--; }
-		if (Converter.mz(e.KeyCode)) { this.SelectedIndex++; }
-		if (Converter.nc(e.KeyCode)) { this.SelectedIndex -= 5; }
-		if (Converter.nd(e.KeyCode)) { this.SelectedIndex += 5; }
-		if (Converter.ne(e.KeyCode)) { this.SelectedIndex = 0; }
-		if (Converter.nf(e.KeyCode)) { this.SelectedIndex = (this.items.Count - 1); }
+		if (Converter.IsUpKey(e.KeyCode)) { this.SelectedIndex--; }
+		if (Converter.IsDownKey(e.KeyCode)) { this.SelectedIndex++; }
+		if (Converter.IsPageUpKey(e.KeyCode)) { this.SelectedIndex -= 5; }
+		if (Converter.IsPageDownKey(e.KeyCode)) { this.SelectedIndex += 5; }
+		if (Converter.IsHomeKey(e.KeyCode)) { this.SelectedIndex = 0; }
+		if (Converter.IsEndKey(e.KeyCode)) { this.SelectedIndex = (this.items.Count - 1); }
 
 		if (this.AllowAdjust)
 		{
-			int previous = AppState.Profile.aha;
-			if (Converter.na(e.KeyCode))
+			int previous = AppState.Session.Volume;
+			if (Converter.IsLeftKey(e.KeyCode))
 			{
-				AppState.Profile.aha = AppState.Profile.aha + 50;
+				AppState.Session.Volume = AppState.Session.Volume + 50;
 			}
-			if (Converter.nb(e.KeyCode))
+			if (Converter.IsRightKey(e.KeyCode))
 			{
-				AppState.Profile.aha = AppState.Profile.aha - 50;
+				AppState.Session.Volume = AppState.Session.Volume - 50;
 			}
-			if (AppState.Profile.aha > 0)
+			if (AppState.Session.Volume > 0)
 			{
-				AppState.Profile.aha = 0;
+				AppState.Session.Volume = 0;
 			}
-			if (AppState.Profile.aha < -2000)
+			if (AppState.Session.Volume < -2000)
 			{
-				AppState.Profile.aha = -2000;
+				AppState.Session.Volume = -2000;
 			}
-			if (previous != AppState.Profile.aha)
+			if (previous != AppState.Session.Volume)
 			{
-				AppState.jz.yo = AppState.Profile.aha;
-				AppState.jz.ans(this.configPath);
+				AppState.StartupSave.Volume = AppState.Session.Volume;
+				AppState.StartupSave.AddSingle(this.configPath);
 			}
 		}
 
@@ -251,7 +251,7 @@ public sealed class ScrollingTextView : UserControl
 
 	private void OnControlMouseClick(object sender, MouseEventArgs e)
 	{
-		AppState.kb.anr();
+		AppState.PrimarySave.StopJobs();
 
 		this.PlayFeedback(1);
 		this.chosenHandler(this.GetSelectedId());
@@ -263,13 +263,13 @@ public sealed class ScrollingTextView : UserControl
 
 		if (this.configPath != string.Empty)
 		{
-			AppState.jz.ans(this.configPath);
+			AppState.StartupSave.AddSingle(this.configPath);
 		}
 
 		string[] array = new string[2];
 		array[0] = this.subtitle;
 		array[1] = this.values[this.SelectedIndex];
-		AppState.kb.yv(this.title + this.items[this.SelectedIndex], array);
+		AppState.PrimarySave.StartFiles(this.title + this.items[this.SelectedIndex], array);
 
 		this.Visible = true;
 		this.Focus();
@@ -279,20 +279,20 @@ public sealed class ScrollingTextView : UserControl
 	{
 		if (kind == 0)
 		{
-			AppState.ka.yw(StringDecoder.tg(1912869387));
+			AppState.MasterSave.AddPath(StringDecoder.tg(1912869387));
 			if (this.SelectedIndex > -1)
 			{
-				AppState.kb.anr();
-				AppState.kb.anq(this.items[this.SelectedIndex], this.values[this.SelectedIndex]);
+				AppState.PrimarySave.StopJobs();
+				AppState.PrimarySave.StartFile(this.items[this.SelectedIndex], this.values[this.SelectedIndex]);
 			}
 		}
 		if (kind == 1)
 		{
-			AppState.ka.yw(StringDecoder.tg(1912869397));
+			AppState.MasterSave.AddPath(StringDecoder.tg(1912869397));
 		}
 		if (kind == 2)
 		{
-			AppState.ka.yw(StringDecoder.tg(1912869411));
+			AppState.MasterSave.AddPath(StringDecoder.tg(1912869411));
 		}
 	}
 

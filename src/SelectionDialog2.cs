@@ -45,16 +45,16 @@ public sealed class SelectionDialog2 : System.Windows.Forms.Form
             btnRev.Visible = false;
             btnDel.Visible = false;
             btnALLDel.Visible = false;
-            btnSelect.Text = AppState.GetText(3, 2, "선택");
+            btnSelect.Text = AppState.GetTextOrDefault(3, 2, "선택");
         }
         else
-            btnSelect.Text = AppState.GetText(3, 3, "추가");
+            btnSelect.Text = AppState.GetTextOrDefault(3, 3, "추가");
         
-        this.Text = AppState.GetText(3, 1, "불러오기");
-        btnRev.Text = AppState.GetText(3, 4, "수정");
-        btnDel.Text = AppState.GetText(3, 5, "삭제");
-        btnALLDel.Text = AppState.GetText(3, 6, "전체삭제");
-        btnClose.Text = AppState.GetText(3, 7, "취소");
+        this.Text = AppState.GetTextOrDefault(3, 1, "불러오기");
+        btnRev.Text = AppState.GetTextOrDefault(3, 4, "수정");
+        btnDel.Text = AppState.GetTextOrDefault(3, 5, "삭제");
+        btnALLDel.Text = AppState.GetTextOrDefault(3, 6, "전체삭제");
+        btnClose.Text = AppState.GetTextOrDefault(3, 7, "취소");
         this.List();        
     }
 
@@ -63,7 +63,7 @@ public sealed class SelectionDialog2 : System.Windows.Forms.Form
     {
         this.lstFormat.Items.Clear();
         if(Mode == 0)
-            this.paths = Launcher.GetSubdirectories(Launcher.DataDirectory, "game");
+            this.paths = Launcher.GetSubdirectories(Launcher.DataDirectory, "game*");
 
         // An empty list returns here, before SelectedIndex is set to 0, which would fail with no
         // items.
@@ -157,7 +157,7 @@ public sealed class SelectionDialog2 : System.Windows.Forms.Form
         if (this.lstFormat.SelectedIndex < 0)
             return;
 
-        if (MessageBox.Show(AppState.GetText(3, 10, "선택한 데이터를 전부 삭제하시겠습니까?"), "전체 삭제", MessageBoxButtons.YesNo) != DialogResult.Yes)
+        if (MessageBox.Show(AppState.GetTextOrDefault(3, 10, "선택한 데이터를 전부 삭제하시겠습니까?"), "전체 삭제", MessageBoxButtons.YesNo) != DialogResult.Yes)
             return;
         
         // ConfirmedDelete is set before SelectCurrent so the caller sees it together with the

@@ -51,13 +51,13 @@ public sealed class SelectionForm : Form
         // server.recordId is later passed to Accept. Whether this post or LoadConfig sets it is
         // not visible here.
         server.PostEmpty();
-        this.Text = AppState.Messages.GetString(6, 2);
-        sendButton.Text = AppState.Messages.GetString(5, 2);
-        closeButton.Text = AppState.Messages.GetString(5, 3);
-        selectButton.Text = AppState.Messages.GetString(5, 4);
-        rowLabel.Text = AppState.Messages.GetString(6, 3);
-        messageLabel.Text = AppState.Messages.GetString(6, 4);
-        inputLabel.Text = AppState.Messages.GetString(6, 5);
+        this.Text = AppState.Strings.GetString(6, 2);
+        sendButton.Text = AppState.Strings.GetString(5, 2);
+        closeButton.Text = AppState.Strings.GetString(5, 3);
+        selectButton.Text = AppState.Strings.GetString(5, 4);
+        rowLabel.Text = AppState.Strings.GetString(6, 3);
+        messageLabel.Text = AppState.Strings.GetString(6, 4);
+        inputLabel.Text = AppState.Strings.GetString(6, 5);
         RefreshRows();
     }
     private void refreshTimer_Tick(object sender, EventArgs e)
@@ -92,8 +92,8 @@ public sealed class SelectionForm : Form
                 strArray2 = text1.Split(new char[] { ',' });
                 row = new ExportRow
                 {
-                    Position = Converter.aky(strArray2[0]),
-                    Priority = Converter.aky(strArray2[1]),
+                    Position = Converter.ParseIntSafe(strArray2[0]),
+                    Priority = Converter.ParseIntSafe(strArray2[1]),
                     Key = strArray2[2],
                     Label = strArray2[3],
                     Detail = strArray2[4],
@@ -148,12 +148,12 @@ public sealed class SelectionForm : Form
             if (strArray2.Length >= 3)
             {
                 item = new LabeledValue();
-                item.Id = Converter.aky(strArray2[0]);
+                item.Id = Converter.ParseIntSafe(strArray2[0]);
                 item.Label = strArray2[1];
-                item.Rank = Converter.aky(strArray2[2]);
+                item.Rank = Converter.ParseIntSafe(strArray2[2]);
                 if (strArray2.Length > 3)
                 {
-                    item.Weight = Converter.aky(strArray2[3]);
+                    item.Weight = Converter.ParseIntSafe(strArray2[3]);
                 }
                 // Rank-1 records are prompted for and not listed.
                 if (item.Rank != 1)
@@ -168,7 +168,7 @@ public sealed class SelectionForm : Form
                     {
                         int num4 = 3;
                         num3 = item.Id;
-                        if (MessageBox.Show(AppState.Messages.GetString(2, 1), item.Label, MessageBoxButtons.YesNo) == DialogResult.Yes)
+                        if (MessageBox.Show(AppState.Strings.GetString(2, 1), item.Label, MessageBoxButtons.YesNo) == DialogResult.Yes)
                         {
                             agh = item.Rank;
                             num4 = 2;
@@ -186,7 +186,7 @@ public sealed class SelectionForm : Form
                     if (item.Rank == 3)
                     {
                         this.AwaitingSelection = false;
-                        MessageBox.Show(AppState.Messages.GetString(2, 2));
+                        MessageBox.Show(AppState.Strings.GetString(2, 2));
                     }
                 }
             }
@@ -196,8 +196,8 @@ public sealed class SelectionForm : Form
     private void PlayNotice(int Type)
     {
         string text1 = string.Empty;
-        string text2 = AppState.kj.aih(Type, ref text1);
-        AppState.kb.anq(text1, text2);
+        string text2 = AppState.SaveCatalog.ReadNotice(Type, ref text1);
+        AppState.PrimarySave.StartFile(text1, text2);
     }
 
     private void pollTimer_Tick(object sender, EventArgs e)
@@ -224,19 +224,19 @@ public sealed class SelectionForm : Form
         int selectedIndex = this.rowList.SelectedIndex;
         if (selectedIndex < 0)
         {
-            MessageBox.Show(AppState.Messages.GetString(5, 20));
+            MessageBox.Show(AppState.Strings.GetString(5, 20));
         }
         else
         {
             row = (ExportRow)this.rowList.Items[selectedIndex];
             // The user's own position cannot be chosen.
-            if (row.Position == AppState.Profile.ago)
+            if (row.Position == AppState.Session.RecordId)
             {
-                MessageBox.Show(AppState.Messages.GetString(5, 5));
+                MessageBox.Show(AppState.Strings.GetString(5, 5));
             }
             else
             {
-                this.server.SendTagSlot(AppState.Profile.agr, row.Position, 1);
+                this.server.SendTagSlot(AppState.Session.EntryName, row.Position, 1);
                 // The request is sent at this point and the answer arrives through a later poll.
                 this.AwaitingSelection = true;
             }

@@ -116,6 +116,7 @@ public sealed class StartupGate
             if ( ( Control.ModifierKeys & Keys.Shift ) == Keys.Shift )
             {
                 AppState.ErrorState = 1;
+                AppState.Profile2.Initialize( AppState.UserDataRoot + AppPaths.LogPath );
                 MessageBox.Show( AppState.Strings.GetString( 13, 1 ) );
             }
             else

@@ -238,7 +238,7 @@ internal sealed class UpdateChecker
     {
         if (MinimumVersion != string.Empty)
         {
-            if (Converter.ala(serverHeader) < Converter.ala(MinimumVersion))
+            if (Converter.ParseLongSafe(serverHeader) < Converter.ParseLongSafe(MinimumVersion))
             {
                 return false;
             }
@@ -301,7 +301,7 @@ internal sealed class UpdateChecker
             // 指定フォルダのリストが無い場合
             if (localEntries.Count == 0)
             {
-                if (Converter.ala(remote[1]) >= Converter.ala(MinimumVersion))
+                if (Converter.ParseLongSafe(remote[1]) >= Converter.ParseLongSafe(MinimumVersion))
                 {
                     string dir = remoteDir;
                     dir = CreateSubdirectories(folder, dir);
@@ -331,7 +331,7 @@ internal sealed class UpdateChecker
                     string localPath = localDir + local[0];
 
                     // サーバーと指定フォルダのリストが一致
-                    if ((remotePath == localPath) && (Converter.ala(remote[1]) >= Converter.ala(MinimumVersion)))
+                    if ((remotePath == localPath) && (Converter.ParseLongSafe(remote[1]) >= Converter.ParseLongSafe(MinimumVersion)))
                     {
                         // バージョンが同じなら比較しない
                         if (remote[1] == local[1])
