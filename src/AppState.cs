@@ -46,7 +46,7 @@ static class AppState
         string[] directories = Directory.GetDirectories( DataRoot, "*", SearchOption.TopDirectoryOnly );
         foreach ( string directory in directories )
         {
-            int separator = directory.LastIndexOf( '\\' );
+            int separator = directory.LastIndexOf( Path.DirectorySeparatorChar );
 
             if ( UseAlternateLayout == false )
             {

@@ -80,7 +80,7 @@ internal sealed class LogUploader {
             if (file == string.Empty) {
                 continue;
             }
-            int x = file.LastIndexOf ('\\');
+            int x = file.LastIndexOf (Path.DirectorySeparatorChar);
             string name = file.Substring (x + 1);
             UploadFile (file, name);
         }

@@ -154,7 +154,7 @@ sealed class Ui
         {
             return;
         }
-        Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
+        Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.IsDisposed == false);
         if (top == null || steps.Peek().Key(top) == false)
         {
             if (watch.Elapsed.TotalSeconds > 20)
