@@ -70,6 +70,7 @@ static class Layout
     /// </summary>
     public static void Hold(Keys keys)
     {
+        Keys current = Control.ModifierKeys;
         Assembly forms = typeof(Form).Assembly;
         object keyboard = forms.GetType("System.Windows.Forms.XplatUIX11").GetField("Keyboard", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         byte[] state = (byte[])keyboard.GetType().GetField("key_state_table", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(keyboard);
