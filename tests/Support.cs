@@ -90,15 +90,19 @@ sealed class Ui
     private readonly List<string> steps_named = new List<string>();
     private Exception failure;
     private Stopwatch watch;
+    private readonly HashSet<Form> seen = new HashSet<Form>();
 
     /// <summary>
     /// The texts of the message boxes answered, in order.
     /// </summary>
     public readonly List<string> Messages = new List<string>();
 
-    public Ui On<T>(Action<T> act) where T : Form
+    /// <summary>
+    /// Acts on the next window of type T, at least the given seconds after the step before.
+    /// </summary>
+    public Ui On<T>(Action<T> act, double after = 0) where T : Form
     {
-        steps.Enqueue(new KeyValuePair<Func<Form, bool>, Action<Form>>(f => f is T, f => act((T)f)));
+        steps.Enqueue(new KeyValuePair<Func<Form, bool>, Action<Form>>(f => f is T && watch.Elapsed.TotalSeconds >= after, f => act((T)f)));
         steps_named.Add(typeof(T).Name);
         return this;
     }
@@ -141,6 +145,11 @@ sealed class Ui
         {
             timer.Stop();
             timer.Dispose();
+            // Disposed here, so that no finalizer lays out a closed dialog's owner later.
+            foreach (Form form in seen.Where(f => f.IsDisposed == false))
+            {
+                form.Dispose();
+            }
         }
         if (failure != null)
         {
@@ -151,6 +160,7 @@ sealed class Ui
 
     private void OnTick(object sender, EventArgs e)
     {
+        seen.UnionWith(Application.OpenForms.Cast<Form>());
         if (steps.Count == 0 || failure != null)
         {
             return;
@@ -194,7 +204,7 @@ sealed class Ui
 
     public static T Get<T>(object owner, string field)
     {
-        return (T)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(owner);
+        return (T)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).GetValue(owner);
     }
 
     public static void Click(object owner, string button)
@@ -229,6 +239,8 @@ sealed class GameServer : IDisposable
             try
             {
                 Call("lobby");
+                System.Threading.Thread.Sleep(200);
+                Assert.False(process.HasExited, "the port is taken by another server");
                 return;
             }
             catch (WebException)
