@@ -230,8 +230,8 @@ public sealed class InputRecorder: UserControl
     public bool LoadRecording(string params_)
     {
         string[] eachParamas;		// 各パラメータ用	「,」で区切ったデータの対応が必要
-        int i, j;
-        string[] squares = params_.Split('\r');
+        int i;
+        string[] squares = params_.Split('\n');
         bool ret = false;
         // 待機変更をかける
         this.ScratchTrack.Clear();
@@ -240,16 +240,13 @@ public sealed class InputRecorder: UserControl
             eachParamas = squares[i].Split(',');
             // パラメータが5個なけりゃ抜ける
             if (eachParamas.Length < 5) break;
-            for (j = 0; j < eachParamas.Length; j++)
-            {
-                this.ScratchTrack.Enqueue(
-                    (CommandKind)Converter.ParseIntSafe(eachParamas[0]),
-                    Converter.ParseIntSafe(eachParamas[1]),
-                    Converter.ParseIntSafe(eachParamas[2]),
-                    Converter.ParseIntSafe(eachParamas[3]),
-                    Converter.ParseIntSafe(eachParamas[4]));
-                ret = true;
-            }
+            this.ScratchTrack.Enqueue(
+                (CommandKind)Converter.ParseIntSafe(eachParamas[0]),
+                Converter.ParseIntSafe(eachParamas[1]),
+                Converter.ParseIntSafe(eachParamas[2]),
+                Converter.ParseIntSafe(eachParamas[3]),
+                Converter.ParseIntSafe(eachParamas[4]));
+            ret = true;
         }
         return ret;
     }

@@ -147,7 +147,9 @@ public class NetworkTests
             Assert.Equal(new[] { 1, 0, 0 }, new[] { form.SelectedCode, form.SelectedLevel, form.SelectedSlot });
             Assert.Contains(LoadedSounds(), s => s.EndsWith("3.wav"));
             Assert.Equal("1,Me,1\n1,hello,0\n1,Me,2,1", server.Call("messages?id=2"));
-            Assert.DoesNotContain("1,", server.Call("lobby"));
+            string lobby = server.Call("lobby");
+            Assert.StartsWith("2,", lobby);
+            Assert.DoesNotContain("\\", lobby);
         }
     }
 

@@ -161,8 +161,16 @@ sealed class Ui
     private void OnTick(object sender, EventArgs e)
     {
         seen.UnionWith(Application.OpenForms.Cast<Form>());
-        if (steps.Count == 0 || failure != null)
+        if (failure != null)
         {
+            return;
+        }
+        if (steps.Count == 0)
+        {
+            if (watch.Elapsed.TotalSeconds > 30)
+            {
+                Fail(new TimeoutException("the flow did not end after its last step"));
+            }
             return;
         }
         Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.IsDisposed == false);
