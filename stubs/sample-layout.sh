@@ -17,8 +17,8 @@ mkdir -p "$dir/bin" "$data/ItemsData.xml../wav" "$data/OPList.xml../wav"
 # Message catalogue: section,item,text
 printf '%s\r\n' \
   '1,1,Sample session' '1,2,Use the update?' '1,3,Entry' '1,4,New entry' '1,5,Lobby' '1,6,Pages' \
-  '1,7,Page 1' '1,8,Page 2' '1,9,Tools' '1,10,Data folder page' '1,11,Standard page' '1,12,Run' \
-  '1,13,Grayscale' '1,14,Launch' '1,15,No update' '1,16,Configure' '1,17,Settings' '1,18,Folder stored' \
+  '1,7,Page 1' '1,8,Page 2' '1,9,Tools' '1,10,New session' '1,11,Resume' '1,12,Load' \
+  '1,13,Exit' '1,14,Launch' '1,15,No update' '1,16,Configure' '1,17,Settings' '1,18,Folder stored' \
   '1,20,Presets' '1,21,Default' '1,22,Alternate' '1,23,Extra page' '1,24,Voices' '2,1,Accept the challenge?' \
   '2,2,Challenge declined' '3,1,Enter your key' '3,2,Check' '3,3,Cancel' '3,4,Paste' '3,5,Skip' \
   '3,6,No licence' '3,7,Key too short' '3,8,Wrong key' '3,10,Delete all?' '4,1,Details' '4,2,Close' \
