@@ -75,7 +75,7 @@ internal sealed class LogUploader {
             wfiles [i + files.Length] = outfiles [i];
         }
         // Empty paths from outfiles are skipped, and the server file name is everything after the
-        // last backslash.
+        // last directory separator.
         foreach (string file in wfiles) {
             if (file == string.Empty) {
                 continue;
