@@ -6,12 +6,15 @@ top=$(cd "$(dirname "$0")/.." && pwd)
 dir=${GAME_DIR:-/tmp/game}
 dotnet build "$top/Game.csproj" -nologo -v q
 "$top/stubs/sample-layout.sh" "$dir"
+# The runtime runs under the program's name, so that Mono names the process as Windows does and
+# the single-instance check at start sees a second copy.
+cp "$(readlink -f "$(command -v mono)")" "$dir/bin/Game"
 python3 "$top/stubs/game_server.py" 8630 &
 server=$!
 trap 'kill $server' EXIT
 export PATH="$top/stubs/browser:$PATH" MONO_IOMAP=all
 if [ -n "$DISPLAY" ]; then
-  mono "$dir/bin/Game.exe"
+  "$dir/bin/Game" "$dir/bin/Game.exe"
 else
-  xvfb-run -a -s "-screen 0 1280x1024x24" mono "$dir/bin/Game.exe"
+  xvfb-run -a -s "-screen 0 1280x1024x24" "$dir/bin/Game" "$dir/bin/Game.exe"
 fi

@@ -31,6 +31,37 @@ public class StartupTests
     }
 
     [Fact]
+    public void ASecondStartExitsAtOnce()
+    {
+        Layout.Reset();
+        // Run under the program's name, as the start command does.
+        string runtime = Path.Combine(Layout.Bin, "Game");
+        File.Copy("/usr/bin/mono-sgen", runtime, true);
+        ProcessStartInfo start = new ProcessStartInfo(runtime, "\"" + Layout.Bin + "/Game.exe\"");
+        start.UseShellExecute = false;
+        start.RedirectStandardError = true;
+        using (Process first = Process.Start(start))
+        {
+            try
+            {
+                first.BeginErrorReadLine();
+                Thread.Sleep(3000);
+                using (Process second = Process.Start(start))
+                {
+                    second.BeginErrorReadLine();
+                    Assert.True(second.WaitForExit(10000));
+                    Assert.Equal(0, second.ExitCode);
+                }
+                Assert.False(first.HasExited);
+            }
+            finally
+            {
+                first.Kill();
+            }
+        }
+    }
+
+    [Fact]
     public void ShiftStartStoresTheChosenFolderAndTheNextStartUsesIt()
     {
         Layout.Reset();
