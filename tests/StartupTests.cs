@@ -170,7 +170,18 @@ public class StartupTests
         using (Process server = Process.Start(start))
         {
             server.BeginErrorReadLine();
-            Thread.Sleep(1500);
+            for (int i = 0; i < 100; i++)
+            {
+                try
+                {
+                    new System.Net.Sockets.TcpClient("127.0.0.1", 21).Close();
+                    break;
+                }
+                catch (System.Net.Sockets.SocketException)
+                {
+                    Thread.Sleep(100);
+                }
+            }
             Layout.Reset();
             StartHolding(Keys.Control | Keys.Shift, new Ui().Answer("OK").On<MainForm>(f => f.Close()));
             AppState.Profile2.WriteEntry("uploaded entry");
