@@ -150,6 +150,12 @@ sealed class Ui
             {
                 form.Dispose();
             }
+            // The windows' leftovers are finalized here, between runs: finalized during the next
+            // run, they can keep Mono's loop from seeing that run's main window close.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
         }
         if (failure != null)
         {
@@ -163,6 +169,13 @@ sealed class Ui
         seen.UnionWith(Application.OpenForms.Cast<Form>());
         if (failure != null)
         {
+            // One window a tick, the top one first, so that each modal loop ends before its owner
+            // closes and the program's own loop sees its main window close.
+            Form open = Application.OpenForms.Cast<Form>().LastOrDefault();
+            if (open != null)
+            {
+                open.Close();
+            }
             return;
         }
         if (steps.Count == 0)
@@ -203,10 +216,6 @@ sealed class Ui
         if (failure == null)
         {
             failure = error;
-        }
-        foreach (Form form in Application.OpenForms.Cast<Form>().Reverse().ToList())
-        {
-            form.Close();
         }
     }
 
