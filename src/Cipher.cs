@@ -92,7 +92,7 @@ targets[25] = StringDecoder.Decode(1912893533);
 		
 		public static string Unescape(string text)
 		{
-			return EncryptAes(text, StringDecoder.Decode(1912895834));
+			return DecryptAes(text, StringDecoder.Decode(1912895834));
 		}
 		public static string UnescapeDefault(string text)
 		{

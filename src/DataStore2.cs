@@ -571,7 +571,7 @@ public sealed class DataStore2
 
     public DataRow GetViewRow( int row )
     {
-        return this.table.Rows[row];
+        return this.view[row].Row;
     }
 
 

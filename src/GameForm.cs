@@ -43,6 +43,7 @@ public sealed class GameForm : Form
 
         this.Text = AppState.Strings.GetString( 1, 1 );
         AppState.StartupSave.ConnectHandle( this.Handle );
+        new StartupGate().SyncSlots();
 
         new MainForm2().BuildMenu( this.menu, 0 );
 
@@ -126,7 +127,7 @@ public sealed class GameForm : Form
         this.menu.Name = "menu";
 
         this.board.Dock = DockStyle.Top;
-        this.board.Height = 120;
+        this.board.Height = 400;
         this.board.Name = "board";
 
         this.teamView.Dock = DockStyle.Fill;

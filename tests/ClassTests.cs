@@ -66,6 +66,7 @@ public class CipherAndConverterTests
         Assert.Equal(string.Empty, Cipher.DecryptAes(sealed_, "other"));
         Assert.Equal(string.Empty, Cipher.EncryptAes(string.Empty, "secret"));
         Assert.Equal("text38", Cipher.UnescapeDefault(Cipher.Escape("text38")));
+        Assert.Equal("text38", Cipher.Unescape(Cipher.Escape("text38")));
         Assert.Equal("text38", Cipher.UnescapeAlt(Cipher.EscapeAlt("text38")));
         Assert.NotEqual(Cipher.Escape("text38"), Cipher.EscapeAlt("text38"));
     }
@@ -316,6 +317,7 @@ public class DataTests
         store.CreateView("name <> 'b'", "name DESC");
         Assert.Equal(2, store.view.Count);
         Assert.Equal("c", store.GetViewText(0, "name"));
+        Assert.Equal("c", store.GetViewRow(0)["name"]);
         store.SetValue(0, "name", "z");
         Assert.Equal("z", store.GetFilteredView("name = 'z'")[0]["name"]);
     }

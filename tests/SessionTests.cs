@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -18,8 +19,26 @@ public class SessionTests
     }
 
     /// <summary>
-    /// Chooses the team at the given list position, reads the players shown, goes back to the list
-    /// and closes the session with Escape.
+    /// The colours the session screen's board shows (every third pixel each way): the image its
+    /// renderer copies onto the board, of the board's size.
+    /// </summary>
+    static HashSet<int> Shown(GameForm game)
+    {
+        Bitmap shown = Ui.Get<Bitmap>(Ui.Get<Renderer>(game, "renderer").Buffer, "membmp");
+        HashSet<int> colours = new HashSet<int>();
+        for (int y = 0; y < shown.Height; y += 3)
+        {
+            for (int x = 0; x < shown.Width; x += 3)
+            {
+                colours.Add(shown.GetPixel(x, y).ToArgb());
+            }
+        }
+        return colours;
+    }
+
+    /// <summary>
+    /// Chooses the team at the given list position, sees its name in the board's header, reads the
+    /// players shown, goes back to the list and closes the session with Escape.
     /// </summary>
     static void PlayTeam(GameForm game, int index, List<string> players)
     {
@@ -27,6 +46,9 @@ public class SessionTests
         ScrollingTextPanel panel = Ui.Get<ScrollingTextPanel>(game, "playerPanel");
         view.SelectedIndex = index;
         Ui.Invoke(view, "OnControlMouseClick", null, null);
+        HashSet<int> header = Shown(game);
+        Assert.Contains(Color.LightYellow.ToArgb(), header);
+        Assert.Contains(Color.Green.ToArgb(), header);
         players.AddRange(Ui.Get<List<string>>(panel, "lines"));
         Ui.Invoke(panel, "ScrollingTextPanel_MouseUp", null, null);
         Assert.True(view.Visible);
@@ -53,6 +75,7 @@ public class SessionTests
                 Ui.Get<ListBox>(d, "lstFormat").SelectedIndex = 1;
                 Ui.Click(d, "btnSelect");
             })
+            .Voices()
             .On<GameForm>(g =>
             {
                 teams = Items(Ui.Get<ScrollingTextView>(g, "teamView"));
@@ -111,6 +134,7 @@ public class SessionTests
                 Ui.Get<ListBox>(d, "lstFormat").SelectedIndex = System.Array.FindIndex(saves, n => n.EndsWith("1912892359"));
                 Ui.Click(d, "btnSelect");
             })
+            .Voices()
             .On<GameForm>(g =>
             {
                 teams = Items(Ui.Get<ScrollingTextView>(g, "teamView"));
@@ -156,6 +180,7 @@ public class SessionTests
             .On<MainForm>(f => Ui.Click(f, "resumeButton"))
             .On<SelectionDialog2>(d => Ui.Click(d, "btnALLDel"))
             .Answer("Yes")
+            .Voices()
             .On<GameForm>(g =>
             {
                 Assert.Empty(Directory.GetDirectories(Launcher.DataDirectory, "game*"));

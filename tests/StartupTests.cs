@@ -82,7 +82,7 @@ public class StartupTests
     }
 
     [Fact]
-    public void CtrlStartAsksEachSlotAndKeepsTheChoice()
+    public void CtrlStartAsksEachSlotAndALaterSessionAppliesTheChoice()
     {
         Layout.Reset();
         Ui ui = new Ui()
@@ -99,6 +99,22 @@ public class StartupTests
         RegistrySettings stored = Stored();
         Assert.Equal(new[] { AppState.StateSelected, AppState.StateFilled }, stored.Codes);
         Assert.Equal("Stand-in Voice", stored.Tags[0]);
+
+        int[] modes = null;
+        Layout.Start(new Ui()
+            .On<MainForm>(f => Ui.Click(f, "newButton"))
+            .On<SelectionDialog2>(d =>
+            {
+                Ui.Get<ListBox>(d, "lstFormat").SelectedIndex = 0;
+                Ui.Click(d, "btnSelect");
+            })
+            .On<GameForm>(g =>
+            {
+                modes = new[] { AppState.PrimarySave.Mode, AppState.SecondarySave.Mode };
+                g.Close();
+            })
+            .On<MainForm>(f => f.Close()));
+        Assert.Equal(new[] { AppState.StateSelected, AppState.StateFilled }, modes);
     }
 
     [Fact]

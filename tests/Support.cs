@@ -121,6 +121,19 @@ sealed class Ui
         return this;
     }
 
+    /// <summary>
+    /// Answers the voice questions the session screen asks while no choice is stored: for each
+    /// slot, the title, No to the registered order and Yes to random progress.
+    /// </summary>
+    public Ui Voices()
+    {
+        for (int slot = 0; slot < 2; slot++)
+        {
+            On<MessageDialog>(d => Click(d, "yesButton")).On<MessageDialog>(d => Click(d, "noButton")).On<MessageDialog>(d => Click(d, "yesButton"));
+        }
+        return this;
+    }
+
     public static bool IsMessageBox(Form form)
     {
         return form.GetType().Name == "MessageBoxForm";
