@@ -59,6 +59,7 @@ public sealed class BatchLoader
 		}
 		catch
 		{
+			this.isLoading = false;
 		}
 
 	}

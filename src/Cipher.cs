@@ -252,6 +252,7 @@ targets[25] = StringDecoder.Decode(1912893533);
 			writer.Write(new StreamReader(cryptoStream).ReadToEnd());
 			writer.Flush();
 			writer.Close();
+			cryptoStream.Close();
 
 		}
 

@@ -73,8 +73,8 @@ public sealed class CommandQueue {
     public void Enqueue (CommandKind kind, int iSw, int value1, int value2, int value3, int iTime)
     {
         QueuedCommand command = new QueuedCommand ();
-        // Stores an absolute TickCount deadline. TickCount wraps after about 24.9 days, which can
-        // make deadlines look already passed or very far away.
+        // Stores an absolute TickCount deadline; TryDequeue compares by difference, so the wrap of
+        // TickCount after about 24.9 days does not move it.
         command.Start = Environment.TickCount + iTime;
         command.Source = kind;
         command.Index = iSw;
@@ -91,7 +91,7 @@ public sealed class CommandQueue {
             QueuedCommand y = commands [i];
             // A time of 0, set by ResetTimes, means fire now. Commands are taken in list order,
             // not in order of their deadlines.
-            if (Environment.TickCount >= y.Start || y.Start == 0) {
+            if (unchecked (Environment.TickCount - y.Start) >= 0 || y.Start == 0) {
                 kind = y.Source;
                 iSw = y.Index;
                 value1 = y.Low;

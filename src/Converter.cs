@@ -234,7 +234,7 @@ sealed class Converter
         double factor = Math.Pow(10, digits);
         if (value > 0)
         {
-            return Math.Ceiling(value * factor) / factor;
+            return Math.Floor(value * factor) / factor;
         }
         else
         {
@@ -247,7 +247,7 @@ sealed class Converter
         double factor = Math.Pow(10,digits);
         if (value > 0)
         {
-            return Math.Floor(value * factor) / factor;
+            return Math.Ceiling(value * factor) / factor;
         }
         else
         {

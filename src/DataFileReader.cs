@@ -9,8 +9,8 @@ class DataFileReader
 	{
 	}
 	/// <summary>
-	/// Always returns true, even when the file cannot be read. The list is cleared first, so a
-	/// failed read can leave it empty or partly filled.
+	/// Returns false when the file cannot be read. The list is cleared first, so a failed read can
+	/// leave it empty or partly filled.
 	/// </summary>
 	public bool TryLoad(string filename, ref List<PlayerStats> csv)
 	{
@@ -50,6 +50,7 @@ class DataFileReader
 		}
 		catch
 		{
+			return false;
 		}
 		return true;
 	}
@@ -96,8 +97,8 @@ class DataFileReader
 				conutIndexs.Add(csvs.Goals);
 		}
 
-		// Fewer than two matching rows returns 1, not the value of the single match.
-		if (conutIndexs.Count < 2) return 1;
+		// No matching row returns 1.
+		if (conutIndexs.Count < 1) return 1;
 		int outRand = Converter.RandomBelow(conutIndexs.Count);
 
 		return conutIndexs[outRand];

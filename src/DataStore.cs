@@ -37,11 +37,11 @@ internal sealed class DataStore {
     {
         XmlSerializer serializer;
         serializer = new XmlSerializer (typeof(TeamData[]));
-        // FileMode.Open throws if teamData.xml is missing, and an exception from Deserialize
-        // leaves the stream open because Close is never reached.
-        FileStream fs = new FileStream (DataFolder + "\\teamData.xml", FileMode.Open);
-        TeamData[] teamDatas = (TeamData[])serializer.Deserialize (fs);
-        fs.Close ();
+        // FileMode.Open throws if teamData.xml is missing.
+        TeamData[] teamDatas;
+        using (FileStream fs = new FileStream (DataFolder + "\\teamData.xml", FileMode.Open)) {
+            teamDatas = (TeamData[])serializer.Deserialize (fs);
+        }
         Teams = teamDatas;
         for (int i = 0; i < Teams.Length; i++) {
             // Names stored in the XML are replaced on every load, using 1-based indexes: array
@@ -66,9 +66,10 @@ internal sealed class DataStore {
         XmlSerializer serializer;
         serializer = new XmlSerializer (typeof(PlayerData[]));
         // Player files are named by team number, for example team 3 reads playerData_3.xml.
-        FileStream fs = new FileStream (DataFolder + "\\playerData_" + team.ToString () + ".xml", FileMode.Open);
-        PlayerData[] datas = (PlayerData[])serializer.Deserialize (fs);
-        fs.Close ();
+        PlayerData[] datas;
+        using (FileStream fs = new FileStream (DataFolder + "\\playerData_" + team.ToString () + ".xml", FileMode.Open)) {
+            datas = (PlayerData[])serializer.Deserialize (fs);
+        }
         PlayerRecord[] data = new PlayerRecord[datas.Length];
         for (int i=0; i<data.Length; i++) {
             data[i] = new PlayerRecord ();

@@ -125,14 +125,14 @@ using System.Data.OleDb;
 		//           Never Returns Data Reader
 		public bool Execute(string sql)
 		{
-	        ExecuteSilently(sql, 0);
-			return true;
+	        return ExecuteSilently(sql, 0);
 		}
 
 		
 		public bool ExecuteSilently(string sql, int connectionNo)
 		{
 			OleDbCommand command;
+			sql = EscapeQuotes(sql);
 			int index = connectionNo;
 			try
 			{
@@ -141,6 +141,7 @@ using System.Data.OleDb;
 			}
 			catch
 			{
+				return false;
 			}
 			return true;
 		}
@@ -215,7 +216,7 @@ using System.Data.OleDb;
 			separator1 = StringDecoder.Decode(1912865747);
 			separator2 = StringDecoder.Decode(1912892313);
 			end = 0;
-			sql.ToUpper();
+			sql = sql.ToUpper();
 			pos = sql.IndexOf(startWord) + startWord.Length;
 			end = sql.IndexOf(endWord);
 			if (end < 0)

@@ -9,7 +9,6 @@ internal sealed class DetailCatalog : DataFileReader
 
     public bool LoadAllEntries(string path)
     {
-        TryLoad(path, ref this.entries);
-        return true;
+        return TryLoad(path, ref this.entries);
     }
 }

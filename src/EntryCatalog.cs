@@ -10,8 +10,7 @@ internal sealed class EntryCatalog : DataFileReader
 
     public bool LoadEntries(string path)
     {
-        TryLoad(path, ref this.entries);
-        return true;
+        return TryLoad(path, ref this.entries);
     }
 
     /// <summary>

@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Net;
+using System.Configuration;
 
 
 /// <summary>
@@ -90,7 +91,8 @@ internal sealed class LogUploader {
         string localFile = file;
         FtpWebRequest request = (FtpWebRequest)FtpWebRequest.Create (
                 new Uri ("ftp://ftp.example/logfile/log/" + fileName));
-        request.Credentials = new NetworkCredential ("FTP_USER", "FTP_PASSWORD");
+        // The login is a setting of the program's configuration, not part of the program.
+        request.Credentials = new NetworkCredential (ConfigurationManager.AppSettings ["FtpUser"], ConfigurationManager.AppSettings ["FtpPassword"]);
         request.Method = WebRequestMethods.Ftp.UploadFile;
         request.KeepAlive = false;
         request.UseBinary = true;

@@ -198,11 +198,12 @@ public sealed class Player
     public int AddPathTo(string p, string list)
     {
         if (this.HandleOutput(p)) return 0;
-        // A comma after the first character makes this a batch. Then the method returns the id of
-        // the previous single sound, not one from the batch.
+        // A comma after the first character makes this a batch, which stops the old sounds first.
+        // Then the method returns the id of the previous single sound, not one from the batch.
         if (list.IndexOf(',') > 0)
         {
             string[] sindex = list.Split(',');
+            this.StopJobs();
             this.StartFiles(p, sindex); return this.lastId;
         }
         // とりあえず古いのは終わらす

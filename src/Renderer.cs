@@ -180,10 +180,8 @@ internal sealed class Renderer {
         dat.Thumbnail = LoadImage (name);
         dat.Bounds = rec;
         drawImages.Add (dat);
-        // A new entry returns its count, which is one more than its list index, while a reused
-        // entry returns its index. For example, the first image added returns 1 but sits at index
-        // 0.
-        return drawImages.Count;
+        // A new entry, like a reused one, returns its list index.
+        return drawImages.Count - 1;
     }
 
     //画像イメージ取得
@@ -207,9 +205,9 @@ internal sealed class Renderer {
         // Attach must be called again.
         Buffer = BufferContext.Allocate (uc.CreateGraphics (), uc.DisplayRectangle);
         ClientBounds = new Rectangle (0, 0, uc.Width, uc.Height);
-        // The text area starts 20px below two-thirds of the control's height. For a height of 600,
-        // Top is 420 and Height is 590, so the area runs past the bottom edge.
-        ContentBounds = new Rectangle (10, uc.Bottom / 3 * 2 + 20, uc.Width - 20, uc.Bottom - 10);
+        // The text area starts 20px below two-thirds of the control's height and ends 10px above
+        // its bottom. For a height of 600, Top is 420 and Height is 170.
+        ContentBounds = Rectangle.FromLTRB (10, uc.Bottom / 3 * 2 + 20, uc.Width - 10, uc.Bottom - 10);
         IsReady = true;
     }
     //画面クリア
@@ -295,8 +293,7 @@ internal sealed class Renderer {
         }
         for (int i=0; i<drawVisible.Count; i++) {
             int imageNo = drawVisible [i];
-            // Visible numbers that are out of range are skipped. Because AddEntry returns
-            // count-based values, a returned number can be one past the last index.
+            // Visible numbers that are out of range are skipped.
             if (imageNo < drawImages.Count) {
                 RenderEntry data = drawImages [imageNo];
                 Buffer.Graphics.DrawImage (data.Thumbnail, data.Bounds);
@@ -374,11 +371,9 @@ internal sealed class Renderer {
     {
         for (int i=0; i<drawVisible.Count; i++) {
             if (no == drawVisible [i]) {
-                // Matches by position in drawVisible, but updates drawImages at that same
-                // position, not at the image number itself.
-                RenderEntry wd = drawImages [i];
+                RenderEntry wd = drawImages [no];
                 wd.Bounds = rec;
-                drawImages [i] = wd;
+                drawImages [no] = wd;
                 return;
             }
         }
@@ -412,6 +407,7 @@ internal sealed class Renderer {
                  GraphicsUnit.Pixel,
                  ia);
         g.Dispose ();
+        ia.Dispose ();
         img.Dispose ();
         return dst;
     }

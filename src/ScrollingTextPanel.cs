@@ -123,7 +123,9 @@ public sealed class ScrollingTextPanel : UserControl
     }
     public void Redraw()
     {
-        DrawLines(this.CreateGraphics());
+        Graphics g = this.CreateGraphics();
+        DrawLines(g);
+        g.Dispose();
     }
     /// <summary>
     /// Lines are spaced 70 pixels apart below the header. When the next line would end within 140
@@ -187,6 +189,12 @@ public sealed class ScrollingTextPanel : UserControl
         if (disposing && this.components != null)
         {
             this.components.Dispose();
+        }
+        if (disposing && this.textFont != null)
+        {
+            this.textFont.Dispose();
+            this.normalBrush.Dispose();
+            this.highlightBrush.Dispose();
         }
         base.Dispose(disposing);
     }

@@ -127,7 +127,9 @@ public sealed class ScrollingTextView : UserControl
 
 	public void Redraw()
 	{
-		this.DrawItems(base.CreateGraphics());
+		Graphics graphics = base.CreateGraphics();
+		this.DrawItems(graphics);
+		graphics.Dispose();
 	}
 
 	public void DrawItems(Graphics graphics)
@@ -319,6 +321,12 @@ public sealed class ScrollingTextView : UserControl
 		if (disposing && this.components != null)
 		{
 			this.components.Dispose();
+		}
+		if (disposing && this.font != null)
+		{
+			this.font.Dispose();
+			this.whiteBrush.Dispose();
+			this.yellowBrush.Dispose();
 		}
 		base.Dispose(disposing);
 	}

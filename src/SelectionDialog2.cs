@@ -131,9 +131,10 @@ public sealed class SelectionDialog2 : System.Windows.Forms.Form
         if (this.lstFormat.SelectedIndex < 0)
             return;
 
-        int i = this.lstFormat.SelectedIndex;
-        // The selected folder is removed, then the list is rebuilt from disk.
-        Launcher.DeleteDirectorySafe(this.paths[i]);
+        // A free path under DataDirectory is found first, then used for the selected folder.
+        string strKey = Launcher.FindFreePath(Launcher.DataDirectory);
+        int index = this.lstFormat.SelectedIndex;
+        Launcher.ReplaceDirectory(this.paths[index], strKey);
         this.List();
     }
 
@@ -143,10 +144,9 @@ public sealed class SelectionDialog2 : System.Windows.Forms.Form
         if (this.lstFormat.SelectedIndex < 0)
             return;
 
-        // A free path under DataDirectory is found first, then used for the selected folder.
-        string strKey = Launcher.FindFreePath(Launcher.DataDirectory);
-        int index = this.lstFormat.SelectedIndex;
-        Launcher.ReplaceDirectory(this.paths[index], strKey);
+        int i = this.lstFormat.SelectedIndex;
+        // The selected folder is removed, then the list is rebuilt from disk.
+        Launcher.DeleteDirectorySafe(this.paths[i]);
         this.List();
     }
 

@@ -202,7 +202,13 @@ public sealed class SelectionForm : Form
 
     private void pollTimer_Tick(object sender, EventArgs e)
     {
+        // Stopped while the messages are handled, so that no tick polls again inside their boxes.
+        pollTimer.Stop();
         PollMessages();
+        if (base.DialogResult == DialogResult.None)
+        {
+            pollTimer.Start();
+        }
     }
     private void sendButton_Click(object sender, EventArgs e)
     {

@@ -228,7 +228,7 @@ public sealed class SpeechEngine
         {
             if (Voices[i].Name.IndexOf(culture.IetfLanguageTag) > -1)
             {
-                return result;
+                return Voices[i].Name;
             }
         }
         if (Voices.Count > 0)
@@ -408,7 +408,7 @@ public sealed class SpeechEngine
             }
             else
             {
-                ReadMessage(selectedIndex, text);
+                ReadMessage(entry.Kind, text);
             }
 
             if (withBraille)
@@ -492,14 +492,14 @@ public sealed class SpeechEngine
         {
             try
             {
-                StopMessage(selectedIndex);
+                StopMessage(entry.Kind);
             }
             catch
             {
             }
         }
 
-        if (comReady)
+        if (comReady || (entry.Kind == KindSpeechSynth))
         {
             try
             {

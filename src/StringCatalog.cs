@@ -11,8 +11,7 @@ internal sealed class StringCatalog : DataFileReader
 
     public bool LoadStrings(string lp)
     {
-        TryLoad(lp + StringDecoder.tg(1912869573), ref this.entries);
-        return true;
+        return TryLoad(lp + StringDecoder.tg(1912869573), ref this.entries);
     }
 
 

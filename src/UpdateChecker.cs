@@ -227,7 +227,7 @@ internal sealed class UpdateChecker
         }
         catch
         {
-            return true;
+            return false;
         }
 
         return true;
@@ -311,7 +311,7 @@ internal sealed class UpdateChecker
                         localPath = remote[2].Replace('/', '\\') + StringDecoder.tg(1912883187) + localPath;
                     }
                     remotePath = remotePath.Replace('\\', '/');
-                    if (TryDownloadFile(remotePath, folder + localPath))
+                    if (TryDownloadPackage(remotePath, folder + localPath))
                     {
                         ExtractGzip(folder + localPath);
                     }
@@ -342,7 +342,7 @@ internal sealed class UpdateChecker
                         // サーバーからファイル取得
                         localDir = CreateSubdirectories(folder, localDir);
                         remotePath = remotePath.Replace('\\', '/');
-                        if (!TryDownloadFile(remotePath, folder + localPath))
+                        if (!TryDownloadPackage(remotePath, folder + localPath))
                         {
                             break;
                         }

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Drawing;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -71,6 +72,22 @@ public class CipherAndConverterTests
         Assert.NotEqual(Cipher.Escape("text38"), Cipher.EscapeAlt("text38"));
     }
 
+    static void CipherFile(string method, string source, string destination)
+    {
+        typeof(Cipher).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { source, destination, "8letters" });
+    }
+
+    [Fact]
+    public void FilesDecryptBackAndAreLeftClosed()
+    {
+        string plain = Path.Combine(Path.GetTempPath(), "cipher-plain.txt");
+        File.WriteAllText(plain, "text38");
+        CipherFile("EncryptFile", plain, plain + ".des");
+        CipherFile("DecryptFile", plain + ".des", plain + ".back");
+        Assert.Equal("text38", File.ReadAllText(plain + ".back"));
+        new FileStream(plain + ".des", FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+    }
+
     [Fact]
     public void DigitKeysAreBothMovesAndDigits()
     {
@@ -98,7 +115,8 @@ public class CipherAndConverterTests
     [Fact]
     public void RoundingModes()
     {
-        Assert.Equal(new[] { 2, 3, 3 }, new[] { Converter.RoundSingle(2.5f, 1), Converter.RoundSingle(2.5f, 2), Converter.RoundSingle(2.5f, 3) });
+        Assert.Equal(new[] { 3, 3, 2 }, new[] { Converter.RoundSingle(2.5f, 1), Converter.RoundSingle(2.5f, 2), Converter.RoundSingle(2.5f, 3) });
+        Assert.Equal(new[] { 2.4, 2.3 }, new[] { Converter.CeilToDecimals(2.34, 1), Converter.FloorToDecimals(2.34, 1) });
         Assert.Equal(-1, Converter.RoundSingle(2.5f, 9));
         Assert.Equal(-3L, Converter.RoundDouble(-2.5, 2));
         Assert.Equal(-2L, Converter.RoundDouble(-2.7, 9));
@@ -265,15 +283,18 @@ public class RendererTests
     }
 
     [Fact]
-    public void NewImagesCountFromOneAndReusedOnesGiveTheirIndex()
+    public void ImagesGiveTheirIndexAndAVisibleOneMovesByIt()
     {
         Layout.Started();
         new Bitmap(4, 4).Save(Constants.DefaultName + "blank.png");
         new Bitmap(4, 4).Save(Constants.DefaultName + "other.png");
         Renderer renderer = new Renderer();
-        Assert.Equal(1, renderer.AddEntryAtLabel("blank.png"));
-        Assert.Equal(2, renderer.AddEntryAtItem("other.png"));
+        Assert.Equal(0, renderer.AddEntryAtLabel("blank.png"));
+        Assert.Equal(1, renderer.AddEntryAtItem("other.png"));
         Assert.Equal(0, renderer.AddEntryAtItem("blank.png"));
+        renderer.ShowEntry(1);
+        renderer.UpdateEntryBounds(1, new Rectangle(1, 2, 3, 4));
+        Assert.Equal(new Rectangle(1, 2, 3, 4), Ui.Get<System.Collections.Generic.List<RenderEntry>>(renderer, "drawImages")[1].Bounds);
         AppState.Session.Grayscale = true;
         Assert.Equal(4, new Renderer().LoadImage("blank.png").Width);
     }
@@ -336,6 +357,21 @@ public class DataTests
     }
 
     [Fact]
+    public void RowsOfADataFileArePickedByTheirNumbers()
+    {
+        string file = Path.Combine(Path.GetTempPath(), "rows.txt");
+        File.WriteAllText(file, "5,1,2,7,five\r\n// note\r\n6,1,2,8,six\r\n6,1,2,9,six too\r\n");
+        DataFileReader reader = new DataFileReader();
+        System.Collections.Generic.List<PlayerStats> rows = new System.Collections.Generic.List<PlayerStats>();
+        Assert.True(reader.TryLoad(file, ref rows));
+        Assert.Equal(7, reader.PickRandomMatch(rows, 5, 1, 2));
+        Assert.Contains(reader.PickRandomMatch(rows, 6, 1, 2), new[] { 8, 9 });
+        Assert.Equal(1, reader.PickRandomMatch(rows, 4, 1, 2));
+        Assert.False(reader.TryLoad(file + ".missing", ref rows));
+        Assert.Empty(rows);
+    }
+
+    [Fact]
     public void TrackerMatchesWhenAllSlotsAgree()
     {
         ProgressTracker tracker = new ProgressTracker();
@@ -382,6 +418,25 @@ public class UpdateAndDialogTests
         File.SetAttributes(target, FileAttributes.ReadOnly);
         checker.DeleteFileIfExists(target);
         Assert.False(File.Exists(target));
+    }
+
+    [Fact]
+    public void UpdatesFetchEachListedFileFromTheServerAndUnpackIt()
+    {
+        string server = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "update-server")).FullName + "/";
+        string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "update-folder")).FullName + "/";
+        File.Delete(folder + "a.txt");
+        using (GZipStream packed = new GZipStream(File.Create(server + "a.txt" + StringDecoder.tg(1912897201)), CompressionMode.Compress))
+        {
+            packed.Write(new byte[] { 0x6f, 0x6b }, 0, 2);
+        }
+        UpdateChecker checker = new UpdateChecker();
+        checker.MinimumVersion = string.Empty;
+        Ui.Get<System.Collections.Generic.List<string>>(checker, "serverEntries").Add("a.txt,2");
+        typeof(UpdateChecker).GetField("baseUrl", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(checker, new Uri(server).AbsoluteUri);
+        Assert.True(checker.ApplyUpdates(string.Empty, folder));
+        Assert.Equal("ok", File.ReadAllText(folder + "a.txt"));
+        Assert.False(File.Exists(folder + "a.txt" + StringDecoder.tg(1912897201)));
     }
 
     [Fact]

@@ -158,9 +158,9 @@ public class SessionTests
             .On<MainForm>(f => Ui.Click(f, "resumeButton"))
             .On<SelectionDialog2>(d =>
             {
-                Ui.Click(d, "btnRev");
-                counts[0] = SaveList(d).Length;
                 Ui.Click(d, "btnDel");
+                counts[0] = SaveList(d).Length;
+                Ui.Click(d, "btnRev");
                 counts[1] = Directory.GetDirectories(Path.GetDirectoryName(Launcher.DataDirectory), "bin19128828841912881984*").Length;
                 Ui.Click(d, "btnClose");
             })

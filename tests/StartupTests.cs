@@ -17,6 +17,14 @@ public class StartupTests
         return settings;
     }
 
+    /// <summary>
+    /// The position of the player's selected voice in its list, -1 for none.
+    /// </summary>
+    static int Voice(Player player)
+    {
+        return Ui.Get<int>(Ui.Get<SpeechEngine>(player, "speech"), "selectedIndex");
+    }
+
     static void StartHolding(Keys keys, Ui ui)
     {
         Layout.Hold(keys);
@@ -95,6 +103,7 @@ public class StartupTests
             .On<MainForm>(f => f.Close());
         StartHolding(Keys.Control, ui);
         Assert.Equal(AppState.StateSelected, AppState.PrimarySave.Mode);
+        Assert.Equal(0, Voice(AppState.PrimarySave));
         Assert.Equal(AppState.StateFilled, AppState.SecondarySave.Mode);
         RegistrySettings stored = Stored();
         Assert.Equal(new[] { AppState.StateSelected, AppState.StateFilled }, stored.Codes);
@@ -110,11 +119,11 @@ public class StartupTests
             })
             .On<GameForm>(g =>
             {
-                modes = new[] { AppState.PrimarySave.Mode, AppState.SecondarySave.Mode };
+                modes = new[] { AppState.PrimarySave.Mode, AppState.SecondarySave.Mode, Voice(AppState.PrimarySave) };
                 g.Close();
             })
             .On<MainForm>(f => f.Close()));
-        Assert.Equal(new[] { AppState.StateSelected, AppState.StateFilled }, modes);
+        Assert.Equal(new[] { AppState.StateSelected, AppState.StateFilled, 0 }, modes);
     }
 
     [Fact]
@@ -180,7 +189,8 @@ public class StartupTests
         {
             File.Delete(file);
         }
-        ProcessStartInfo start = new ProcessStartInfo("/usr/bin/python3", "-m pyftpdlib -i 127.0.0.1 -p 21 -w -u FTP_USER -P FTP_PASSWORD -d \"" + Path.GetFullPath(Path.Combine(root, "..", "..")) + "\"");
+        // The login is the one the tests' configuration gives the uploader.
+        ProcessStartInfo start = new ProcessStartInfo("/usr/bin/python3", "-m pyftpdlib -i 127.0.0.1 -p 21 -w -u tester -P tester-password -d \"" + Path.GetFullPath(Path.Combine(root, "..", "..")) + "\"");
         start.UseShellExecute = false;
         start.RedirectStandardError = true;
         using (Process server = Process.Start(start))
