@@ -232,27 +232,13 @@ sealed class Converter
     public static double FloorToDecimals(double value,int digits)
     {
         double factor = Math.Pow(10, digits);
-        if (value > 0)
-        {
-            return Math.Floor(value * factor) / factor;
-        }
-        else
-        {
-            return Math.Floor(value * factor) / factor;
-        }
+        return Math.Floor(value * factor) / factor;
     }
 
     public static double CeilToDecimals(double value,int digits)
     {
         double factor = Math.Pow(10,digits);
-        if (value > 0)
-        {
-            return Math.Ceiling(value * factor) / factor;
-        }
-        else
-        {
-            return Math.Ceiling(value * factor) / factor;
-        }
+        return Math.Ceiling(value * factor) / factor;
     }
 
     /// <summary>

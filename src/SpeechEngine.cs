@@ -219,7 +219,6 @@ public sealed class SpeechEngine
     public string GetDefaultVoice()
     {
         int i;
-        string result = string.Empty;
 
         LoadVoices();
 

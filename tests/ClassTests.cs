@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.IO;
@@ -294,7 +295,7 @@ public class RendererTests
         Assert.Equal(0, renderer.AddEntryAtItem("blank.png"));
         renderer.ShowEntry(1);
         renderer.UpdateEntryBounds(1, new Rectangle(1, 2, 3, 4));
-        Assert.Equal(new Rectangle(1, 2, 3, 4), Ui.Get<System.Collections.Generic.List<RenderEntry>>(renderer, "drawImages")[1].Bounds);
+        Assert.Equal(new Rectangle(1, 2, 3, 4), Ui.Get<List<RenderEntry>>(renderer, "drawImages")[1].Bounds);
         AppState.Session.Grayscale = true;
         Assert.Equal(4, new Renderer().LoadImage("blank.png").Width);
     }
@@ -362,7 +363,7 @@ public class DataTests
         string file = Path.Combine(Path.GetTempPath(), "rows.txt");
         File.WriteAllText(file, "5,1,2,7,five\r\n// note\r\n6,1,2,8,six\r\n6,1,2,9,six too\r\n");
         DataFileReader reader = new DataFileReader();
-        System.Collections.Generic.List<PlayerStats> rows = new System.Collections.Generic.List<PlayerStats>();
+        List<PlayerStats> rows = new List<PlayerStats>();
         Assert.True(reader.TryLoad(file, ref rows));
         Assert.Equal(7, reader.PickRandomMatch(rows, 5, 1, 2));
         Assert.Contains(reader.PickRandomMatch(rows, 6, 1, 2), new[] { 8, 9 });
@@ -432,7 +433,7 @@ public class UpdateAndDialogTests
         }
         UpdateChecker checker = new UpdateChecker();
         checker.MinimumVersion = string.Empty;
-        Ui.Get<System.Collections.Generic.List<string>>(checker, "serverEntries").Add("a.txt,2");
+        Ui.Get<List<string>>(checker, "serverEntries").Add("a.txt,2");
         typeof(UpdateChecker).GetField("baseUrl", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(checker, new Uri(server).AbsoluteUri);
         Assert.True(checker.ApplyUpdates(string.Empty, folder));
         Assert.Equal("ok", File.ReadAllText(folder + "a.txt"));
