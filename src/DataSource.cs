@@ -7,7 +7,7 @@ namespace BariBariFutsalDataMake
     /// </summary>
     internal sealed class DataSource
     {
-        public TeamData[] iw()
+        public TeamData[] ReadTeams()
         {
             int count = 0;
             while (count < Launcher.Slots.Length && string.IsNullOrEmpty(Launcher.Slots[count]) == false)
@@ -25,7 +25,7 @@ namespace BariBariFutsalDataMake
             return teams;
         }
 
-        public PlayerData[] iw(TeamData team)
+        public PlayerData[] ReadPlayers(TeamData team)
         {
             PlayerData[] players = new PlayerData[Launcher.Grid.GetLength(1)];
             for (int i = 0; i < players.Length; i++)

@@ -25,12 +25,12 @@ internal sealed class DataStore {
         int i;
         DataSource source = new DataSource ();
         //チームデータ保存
-        SaveTeams (source.iw ());
+        SaveTeams (source.ReadTeams ());
         //選手データ保存
         TeamData[] teamDatas;
         teamDatas = LoadTeams ();
         for (i = 0; i < teamDatas.Length; i++) {
-            SavePlayers (teamDatas [i].no, source.iw (teamDatas [i]));
+            SavePlayers (teamDatas [i].no, source.ReadPlayers (teamDatas [i]));
         }
     }
     public TeamData[] LoadTeams ()

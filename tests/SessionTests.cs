@@ -238,9 +238,9 @@ public class SessionTests
         Launcher.Labels[1] = "B";
         Launcher.Grid[1, 4] = "42";
         DataSource source = new DataSource();
-        TeamData[] teams = source.iw();
+        TeamData[] teams = source.ReadTeams();
         Assert.Equal(new[] { 1, 2 }, teams.Select(t => t.no));
-        PlayerData[] players = source.iw(teams[1]);
+        PlayerData[] players = source.ReadPlayers(teams[1]);
         Assert.Equal(5, players.Length);
         Assert.Equal(42, players[4].no);
         Assert.Equal(2, players[4].team);
