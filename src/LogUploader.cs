@@ -13,7 +13,7 @@ internal sealed class LogUploader {
     private string ファイル;
     private string ファイル名;
     private string folder;
-    private bool flag;
+    private bool enabled;
     static object objLock;
     
     public LogUploader ()
@@ -21,7 +21,7 @@ internal sealed class LogUploader {
     }
     public bool IsEnabled ()
     {
-        return flag;
+        return enabled;
     }
 
     public void Initialize (string inFolder)
@@ -32,7 +32,7 @@ internal sealed class LogUploader {
         // initializations in the same second share one file.
         ファイル名 = DateTime.Now.ToString ("yyyyMMdd_HHmmss") + ".log";
         ファイル = inFolder + "\\" + ファイル名;
-        flag = true;
+        enabled = true;
         // The lock object is static but replaced on each Initialize, so separate instances do not
         // share a lock.
         objLock = new object ();
@@ -40,7 +40,7 @@ internal sealed class LogUploader {
 
     public void WriteEntry (string str)
     {
-        if (!flag) {
+        if (!enabled) {
             return;
         }
         lock (objLock) {

@@ -228,7 +228,7 @@ internal sealed class Renderer {
         DrawHeader (0);
     }
     //文章枠描画
-    public void DrawHeader (int se)
+    public void DrawHeader (int deferRender)
     {
         if (Buffer == null) {
             return;
@@ -243,7 +243,7 @@ internal sealed class Renderer {
         headerText = headerText.Trim ();
         DrawWrappedText (Buffer.Graphics, headerText, LargeFont, PrimaryBrush, ContentBounds);
         // Pass a non-zero value to draw several parts first and render once at the end.
-        if (se == 0) {
+        if (deferRender == 0) {
             Buffer.Render ();
         }
     }
@@ -283,7 +283,7 @@ internal sealed class Renderer {
     {
         DrawImages (0);
     }
-    public void DrawImages (int se)
+    public void DrawImages (int deferRender)
     {
         if (Buffer == null) {
             return;
@@ -299,7 +299,7 @@ internal sealed class Renderer {
                 Buffer.Graphics.DrawImage (data.Thumbnail, data.Bounds);
             }
         }
-        if (se == 0) {
+        if (deferRender == 0) {
             Buffer.Render ();
         }
     }
@@ -459,7 +459,7 @@ internal sealed class Renderer {
             
         }
     }
-    public void DrawOptionColumns (int se)
+    public void DrawOptionColumns (int deferRender)
     {
         if (!IsSelectionMode) {
             return;
@@ -492,7 +492,7 @@ internal sealed class Renderer {
             Buffer.Graphics.DrawRectangle (ThinRedPen, wrec);
         }
         
-        if (se == 0) {
+        if (deferRender == 0) {
             Buffer.Render ();
         }
     }
@@ -591,9 +591,9 @@ internal sealed class Renderer {
     /* メニュー選択系
      */
     //上下移動
-    public void MoveSelection (int se)
+    public void MoveSelection (int direction)
     {
-        if (se == 0) {
+        if (direction == 0) {
             menuPlace--;
         } else {
             menuPlace++;

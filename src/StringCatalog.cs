@@ -9,9 +9,9 @@ internal sealed class StringCatalog : DataFileReader
     // Fields
     private List<PlayerStats> entries = new List<PlayerStats>();
 
-    public bool LoadStrings(string lp)
+    public bool LoadStrings(string path)
     {
-        return TryLoad(lp + StringDecoder.tg(1912869573), ref this.entries);
+        return TryLoad(path + StringDecoder.tg(1912869573), ref this.entries);
     }
 
 
@@ -19,20 +19,20 @@ internal sealed class StringCatalog : DataFileReader
     /// Callers set control captions directly from the result, so a key that is not found gives
     /// whatever FindTextMatch returns.
     /// </summary>
-    public string GetString(int lp, int le)
+    public string GetString(int section, int item)
     {
-        return FindTextMatch(entries, lp, le);
+        return FindTextMatch(entries, section, item);
     }
     /// <summary>
-    /// Falls back to lz when the match is empty.
+    /// Returns fallback when the match is empty.
     /// </summary>
-    public string GetStringOrDefault(int lp, int le, string lz)
+    public string GetStringOrDefault(int section, int item, string fallback)
     {
-        string str = FindTextMatch(entries, lp, le);
+        string str = FindTextMatch(entries, section, item);
         if (str.Length > 0)
         {
             return str;
         }
-        return lz;
+        return fallback;
     }
 }
