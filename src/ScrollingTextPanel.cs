@@ -34,27 +34,27 @@ public sealed class ScrollingTextPanel : UserControl
     /// The compare-and-swap loop lets handlers be added from several threads without losing one. It
     /// retries until no other thread has changed the field in between.
     /// </summary>
-    public void AddCompleted(TickHandler s1)
+    public void AddCompleted(TickHandler handler)
     {
         TickHandler current = completed;
         while (true)
         {
-            TickHandler obj2 = current;
-            current = Interlocked.CompareExchange<TickHandler>(ref completed, (TickHandler)Delegate.Combine(obj2, s1), obj2);
-            if (current == obj2)
+            TickHandler expected = current;
+            current = Interlocked.CompareExchange<TickHandler>(ref completed, (TickHandler)Delegate.Combine(expected, handler), expected);
+            if (current == expected)
             {
                 return;
             }
         }
     }
-    public void RemoveCompleted(TickHandler s1)
+    public void RemoveCompleted(TickHandler handler)
     {
         TickHandler current = completed;
         while (true)
         {
-            TickHandler obj2 = current;
-            current = Interlocked.CompareExchange<TickHandler>(ref completed, (TickHandler)Delegate.Remove(obj2, s1), obj2);
-            if (current == obj2)
+            TickHandler expected = current;
+            current = Interlocked.CompareExchange<TickHandler>(ref completed, (TickHandler)Delegate.Remove(expected, handler), expected);
+            if (current == expected)
             {
                 return;
             }
@@ -77,30 +77,30 @@ public sealed class ScrollingTextPanel : UserControl
         lineValues.Clear();
     }
     /// <summary>
-    /// au must hold at least two elements.
+    /// texts must hold at least two elements.
     /// </summary>
-    public void SetHeaderFromArray(string[] au)
+    public void SetHeaderFromArray(string[] texts)
     {
-        SetHeaderAndFooter(au[0], au[1]);
+        SetHeaderAndFooter(texts[0], texts[1]);
     }
-    public void SetHeaderAndFooter(string ep, string eo)
+    public void SetHeaderAndFooter(string header, string footer)
     {
-        this.header = ep;
-        footer = eo;
+        this.header = header;
+        this.footer = footer;
     }
-    public void SetActionTarget(string ar)
+    public void SetActionTarget(string target)
     {
-        this.actionTarget = ar;
+        this.actionTarget = target;
     }
-    public void AddLine(string ea, int ee)
+    public void AddLine(string line, int value)
     {
-        this.lines.Add(ea);
-        this.lineValues.Add(ee);
+        this.lines.Add(line);
+        this.lineValues.Add(value);
     }
     public void StartDisplay()
     {
-        AppState.PrimarySave.StopJobs();
-        AppState.PrimarySave.StartFile(this.header, footer);
+        AppState.PrimaryPlayer.StopJobs();
+        AppState.PrimaryPlayer.StartFile(this.header, footer);
         // An empty target means the 2-second action timer is never started.
         if (this.actionTarget != string.Empty)
         {
@@ -134,27 +134,27 @@ public sealed class ScrollingTextPanel : UserControl
     /// </summary>
     public void DrawLines(Graphics g)
     {
-        int num;
-        int num2 = 10;
-        int num3 = 0;
+        int i;
+        int x = 10;
+        int y = 0;
         g.DrawString(this.header, this.textFont, this.highlightBrush, 10f, 10f);
-        for (num = 0; num < this.lines.Count; num++)
+        for (i = 0; i < this.lines.Count; i++)
         {
-            num3 += 70;
+            y += 70;
             // HighlightIndex is not range-checked. A value outside the list simply highlights
             // nothing.
-            if (num == this.HighlightIndex)
+            if (i == this.HighlightIndex)
             {
-                g.DrawString(this.lines[num], this.textFont, this.highlightBrush, (float)num2, (float)num3);
+                g.DrawString(this.lines[i], this.textFont, this.highlightBrush, x, y);
             }
             else
             {
-                g.DrawString(this.lines[num], this.textFont, this.normalBrush, (float)num2, (float)num3);
+                g.DrawString(this.lines[i], this.textFont, this.normalBrush, x, y);
             }
-            if ((num3 + 0x8c) > base.Height)
+            if ((y + 140) > base.Height)
             {
-                num3 = 0;
-                num2 += 400;
+                y = 0;
+                x += 400;
             }
         }
     }
@@ -180,7 +180,7 @@ public sealed class ScrollingTextPanel : UserControl
         this.actionTimer.Stop();
         if (this.actionTarget != string.Empty)
         {
-            AppState.StartupSave.AddSingle(this.actionTarget);
+            AppState.MusicPlayer.AddSingle(this.actionTarget);
         }
     }
 

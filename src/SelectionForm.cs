@@ -71,38 +71,38 @@ public sealed class SelectionForm : Form
     /// </summary>
     private void RefreshRows()
     {
-        string[] strArray = server.FetchDefault().Split(new char[] { '\\' });
+        string[] records = server.FetchDefault().Split(new char[] { '\\' });
         ExportRow row;
-        string[] strArray2;
+        string[] fields;
         // Sized to the old item count before Clear. Only its length is used, to compare old and
         // new row counts.
-        string[] strArray3 = new string[this.rowList.Items.Count];
+        string[] oldRows = new string[this.rowList.Items.Count];
         // The selection is remembered by Position rather than by index, so it survives reordering
         // between refreshes.
-        int agh = -1;
+        int selectedPosition = -1;
         if (this.rowList.SelectedItem != null)
         {
-            agh = ((ExportRow)this.rowList.SelectedItem).Position;
+            selectedPosition = ((ExportRow)this.rowList.SelectedItem).Position;
         }
         this.rowList.Items.Clear();
-        foreach (string text1 in strArray)
+        foreach (string record in records)
         {
-            if (!(text1 == string.Empty))
+            if (!(record == string.Empty))
             {
-                strArray2 = text1.Split(new char[] { ',' });
+                fields = record.Split(new char[] { ',' });
                 row = new ExportRow
                 {
-                    Position = Converter.ParseIntSafe(strArray2[0]),
-                    Priority = Converter.ParseIntSafe(strArray2[1]),
-                    Key = strArray2[2],
-                    Label = strArray2[3],
-                    Detail = strArray2[4],
-                    Tag = strArray2[5],
-                    Note = strArray2[6],
-                    Comment = strArray2[7]
+                    Position = Converter.ParseIntSafe(fields[0]),
+                    Priority = Converter.ParseIntSafe(fields[1]),
+                    Key = fields[2],
+                    Label = fields[3],
+                    Detail = fields[4],
+                    Tag = fields[5],
+                    Note = fields[6],
+                    Comment = fields[7]
                 };
                 this.rowList.Items.Add(row);
-                if ((agh > -1) && (agh == row.Position))
+                if ((selectedPosition > -1) && (selectedPosition == row.Position))
                 {
                     this.rowList.SelectedIndex = this.rowList.Items.Count - 1;
                 }
@@ -110,14 +110,14 @@ public sealed class SelectionForm : Form
         }
         // Plays notice 3 when rows disappeared and notice 2 when rows appeared. Nothing plays when
         // the count is unchanged.
-        if (strArray3.Length != this.rowList.Items.Count)
+        if (oldRows.Length != this.rowList.Items.Count)
         {
-            if (strArray3.Length > this.rowList.Items.Count)
+            if (oldRows.Length > this.rowList.Items.Count)
             {
                 PlayNotice(3);
                 return;
             }
-            if (strArray3.Length < this.rowList.Items.Count)
+            if (oldRows.Length < this.rowList.Items.Count)
             {
                 PlayNotice(2);
             }
@@ -131,29 +131,29 @@ public sealed class SelectionForm : Form
     private void PollMessages()
     {
         LabeledValue item;
-        string[] strArray2;
-        int num;
-        string[] strArray3 = server.FetchList();
-        if (strArray3.Length < 1)
+        string[] fields;
+        int i;
+        string[] records = server.FetchList();
+        if (records.Length < 1)
         {
             return;
         }
         // Once a yes (rank 1) or an accept (rank 2) has happened, later records in the batch still
         // go into the list but are not acted on.
-        int agh = 0;
-        int num3 = 0;
-        for (num = 0; num < strArray3.Length; num++)
+        int handledRank = 0;
+        int askerId = 0;
+        for (i = 0; i < records.Length; i++)
         {
-            strArray2 = strArray3[num].Split(new char[] { ',' });
-            if (strArray2.Length >= 3)
+            fields = records[i].Split(new char[] { ',' });
+            if (fields.Length >= 3)
             {
                 item = new LabeledValue();
-                item.Id = Converter.ParseIntSafe(strArray2[0]);
-                item.Label = strArray2[1];
-                item.Rank = Converter.ParseIntSafe(strArray2[2]);
-                if (strArray2.Length > 3)
+                item.Id = Converter.ParseIntSafe(fields[0]);
+                item.Label = fields[1];
+                item.Rank = Converter.ParseIntSafe(fields[2]);
+                if (fields.Length > 3)
                 {
-                    item.Weight = Converter.ParseIntSafe(strArray2[3]);
+                    item.Weight = Converter.ParseIntSafe(fields[3]);
                 }
                 // Rank-1 records are prompted for and not listed.
                 if (item.Rank != 1)
@@ -162,26 +162,26 @@ public sealed class SelectionForm : Form
                     // Inserted at index 0, so the newest message appears at the top.
                     this.messageList.Items.Insert(0, item);
                 }
-                if (agh == 0 && item.Rank > 0)
+                if (handledRank == 0 && item.Rank > 0)
                 {
                     if (item.Rank == 1)
                     {
-                        int num4 = 3;
-                        num3 = item.Id;
+                        int answer = 3;
+                        askerId = item.Id;
                         if (MessageBox.Show(AppState.Strings.GetString(2, 1), item.Label, MessageBoxButtons.YesNo) == DialogResult.Yes)
                         {
-                            agh = item.Rank;
-                            num4 = 2;
+                            handledRank = item.Rank;
+                            answer = 2;
                         }
                         // Sent for both answers. Only a yes stops further actions in this batch.
-                        Respond(num3, num4);
+                        Respond(askerId, answer);
                         this.AwaitingSelection = false;
                     }
                     if (item.Rank == 2)
                     {
                         // Setting DialogResult closes a modal form once this handler returns.
-                        Accept(server.recordId, num3, item.Weight);
-                        agh = item.Rank;
+                        Accept(server.recordId, askerId, item.Weight);
+                        handledRank = item.Rank;
                     }
                     if (item.Rank == 3)
                     {
@@ -195,9 +195,9 @@ public sealed class SelectionForm : Form
 
     private void PlayNotice(int Type)
     {
-        string text1 = string.Empty;
-        string text2 = AppState.SaveCatalog.ReadNotice(Type, ref text1);
-        AppState.PrimarySave.StartFile(text1, text2);
+        string text = string.Empty;
+        string file = AppState.Notices.ReadNotice(Type, ref text);
+        AppState.PrimaryPlayer.StartFile(text, file);
     }
 
     private void pollTimer_Tick(object sender, EventArgs e)
