@@ -16,21 +16,21 @@ static class AppState
     public static  string SelectedDataPath;
     public static  string SelectedDataFile;
     public static  string DataRoot;
-    public static  Player MasterSave;
-    public static  Player StartupSave;
-    public static  Player PrimarySave;
-    public static  Player SecondarySave;
+    public static  Player EffectsPlayer;
+    public static  Player MusicPlayer;
+    public static  Player PrimaryPlayer;
+    public static  Player SecondaryPlayer;
     public static  StringCatalog Strings;
     public static  int Stage;
     public static  int Mode;
     public static  ActivationService License;
-    public static  LogUploader  Profile2;
-    public static  EntryCatalog SaveCatalog;
+    public static  LogUploader  Log;
+    public static  EntryCatalog Notices;
     public static string UserDataRoot = string.Empty;
     public static string UserDataPath = string.Empty;
-    public static int StateNone = 0;
-    public static int StateFilled = 1;
-    public static int StateSelected = 2;
+    public static int OutputSound = 0;
+    public static int OutputClipboard = 1;
+    public static int OutputSpeech = 2;
     public static int StateLocked = 3;
     public static int SlotPrimary = 0;
     public static int SlotSecondary = 1;
@@ -132,14 +132,14 @@ static class AppState
     }
 
 
-    public static void ResetSaveFile( string message )
+    public static void ShowMessage( string message )
     {
         MessageDialog dialog = new MessageDialog();
         dialog.ShowMessage( message );
     }
 
 
-    public static bool CheckSaveFile( string message )
+    public static bool Confirm( string message )
     {
         MessageDialog dialog = new MessageDialog();
         return dialog.Confirm( message );

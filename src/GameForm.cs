@@ -42,7 +42,7 @@ public sealed class GameForm : Form
         }
 
         this.Text = AppState.Strings.GetString( 1, 1 );
-        AppState.StartupSave.ConnectHandle( this.Handle );
+        AppState.MusicPlayer.ConnectHandle( this.Handle );
         new StartupGate().SyncSlots();
 
         new MainForm2().BuildMenu( this.menu, 0 );

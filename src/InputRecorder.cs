@@ -147,7 +147,7 @@ public sealed class InputRecorder: UserControl
         // While paused, commands are never stored with a loop flag.
         if (this.IsPaused)
             sLoop = 0;
-        AppState.Profile2.WriteEntry("ChangeSquare:" + nid.ToString() + ":" + x.ToString() + ":" + y.ToString() + ":" + x2.ToString() + ":" + y2.ToString() + ":" + sLoop.ToString());
+        AppState.Log.WriteEntry("ChangeSquare:" + nid.ToString() + ":" + x.ToString() + ":" + y.ToString() + ":" + x2.ToString() + ":" + y2.ToString() + ":" + sLoop.ToString());
         this.Track.Enqueue(nid, x, y, x2, y2, sLoop);
     }
     public void OnEvent(CommandKind nid, int x, int y, int x2, int y2, int sLoop)

@@ -36,10 +36,10 @@ static class Launcher
         }
 
         Settings = new DetailCatalog();
-        Settings.LoadAllEntries(AppState.SecondarySave.BasePath);
+        Settings.LoadAllEntries(AppState.SecondaryPlayer.BasePath);
 
         Loader = new RecordIndex();
-        Loader.SaveAllLists(AppState.PrimarySave.BasePath);
+        Loader.LoadAllLists(AppState.PrimaryPlayer.BasePath);
 
         Session = new DataStore();
 

@@ -439,7 +439,7 @@ public sealed class MainForm2 : Form
 			{
 				text = text + StringDecoder.tg(1912892313) + data[i].ToString();
 			}
-			AppState.Profile2.WriteEntry(StringDecoder.tg(1912869804) + first.ToString() + StringDecoder.tg(1912892313) + second.ToString() + text);
+			AppState.Log.WriteEntry(StringDecoder.tg(1912869804) + first.ToString() + StringDecoder.tg(1912892313) + second.ToString() + text);
 		}
 
 		//記録
@@ -638,7 +638,7 @@ public sealed class MainForm2 : Form
 			return;
 		}
 
-		AppState.Profile2.UploadFiles(values);
+		AppState.Log.UploadFiles(values);
 		MessageBox.Show(AppState.Strings.GetString(13, 3));
 	}
 

@@ -29,7 +29,7 @@ public sealed class Player
 
     private SpeechEngine speech;
 
-    public int Mode = AppState.StateNone;
+    public int Mode = AppState.OutputSound;
     /// <summary>
     /// The speech engine is created and initialized here, so GetItems and the speech modes work on
     /// a new instance.
@@ -73,12 +73,12 @@ public sealed class Player
     }
     /// <summary>
     /// Speech is shut down on every mode change; a voice is selected again only when the new mode
-    /// is jv.
+    /// is OutputSpeech.
     /// </summary>
     public void ApplyModeWithValue(int mode, string key)
     {
         this.speech.Shutdown();
-        if (mode == AppState.StateSelected)
+        if (mode == AppState.OutputSpeech)
         {
             this.speech.SelectVoice(key);
         }
@@ -216,7 +216,7 @@ public sealed class Player
         this.lastId = this.driver.Play(path);
         this.soundIds.Add(this.lastId);
         // The Volume field is passed as the level for the new sound.
-        this.SetLevel(this.lastId, this.Volume);
+        this.SetVolume(this.lastId, this.Volume);
         return this.lastId;
     }
     public void AddSingle(string p)
@@ -226,17 +226,17 @@ public sealed class Player
         string castPath = this.BasePath + "..\\wav\\" + p;
         this.lastId = this.driver.PlayLoop(castPath);
         this.soundIds.Add(this.lastId);
-        this.SetLevel(this.lastId, this.Volume);
+        this.SetVolume(this.lastId, this.Volume);
     }
-    public void SetChannel(int soundId, int vol)
+    public void SetPan(int soundId, int pan)
     {
-        this.driver.SetPan(soundId, vol);
+        this.driver.SetPan(soundId, pan);
     }
-    public void SetLevel(int soundId, int panp)
+    public void SetVolume(int soundId, int volume)
     {
-        this.driver.SetVolume(soundId, panp);
+        this.driver.SetVolume(soundId, volume);
     }
-    public void SetBalance(int soundId, int pitch)
+    public void SetPitch(int soundId, int pitch)
     {
         this.driver.SetPitch(soundId, pitch);
     }
@@ -246,8 +246,8 @@ public sealed class Player
     /// </summary>
     public void StopJobs()
     {
-        if (this.Mode == AppState.StateFilled) return;
-        if (this.Mode == AppState.StateSelected)
+        if (this.Mode == AppState.OutputClipboard) return;
+        if (this.Mode == AppState.OutputSpeech)
         {
             this.speech.StopSpeaking();
             return;
@@ -266,8 +266,8 @@ public sealed class Player
     }
     public void StopAll()
     {
-        if (this.Mode == AppState.StateFilled) return;
-        if (this.Mode == AppState.StateSelected)
+        if (this.Mode == AppState.OutputClipboard) return;
+        if (this.Mode == AppState.OutputSpeech)
         {
             this.speech.StopSpeaking();
             return;
@@ -283,22 +283,22 @@ public sealed class Player
     }
     /// <summary>
     /// Returns true when the text went to the clipboard or to speech, and the caller must then skip
-    /// playback. An empty path outside mode jt always returns false.
+    /// playback. An empty path outside OutputSound always returns false.
     /// </summary>
     public bool HandleOutput(String path)
     {
-        if (this.Mode != AppState.StateNone && path == string.Empty)
+        if (this.Mode != AppState.OutputSound && path == string.Empty)
         {
             return false;
         }
-        if (this.Mode == AppState.StateFilled)
+        if (this.Mode == AppState.OutputClipboard)
         {
             // クリップボード
             Clipboard.SetText(path);
             return true;
         }
         // エルモード
-        if (this.Mode == AppState.StateSelected)
+        if (this.Mode == AppState.OutputSpeech)
         {
             this.speech.SpeakSilently(path);
             return true;

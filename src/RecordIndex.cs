@@ -38,7 +38,7 @@ internal sealed class RecordIndex : DataFileReader
 		this.CurrentKind = RecordKind.First;
 	}
 
-	public bool SaveAllLists(string path)
+	public bool LoadAllLists(string path)
 	{
 		this.TryLoad(path + StringDecoder.tg(1912881616), ref this.firstList);
 		this.TryLoad(path + StringDecoder.tg(1912881655), ref this.secondList);

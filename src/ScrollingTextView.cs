@@ -219,8 +219,8 @@ public sealed class ScrollingTextView : UserControl
 			}
 			if (previous != AppState.Session.Volume)
 			{
-				AppState.StartupSave.Volume = AppState.Session.Volume;
-				AppState.StartupSave.AddSingle(this.configPath);
+				AppState.MusicPlayer.Volume = AppState.Session.Volume;
+				AppState.MusicPlayer.AddSingle(this.configPath);
 			}
 		}
 
@@ -253,7 +253,7 @@ public sealed class ScrollingTextView : UserControl
 
 	private void OnControlMouseClick(object sender, MouseEventArgs e)
 	{
-		AppState.PrimarySave.StopJobs();
+		AppState.PrimaryPlayer.StopJobs();
 
 		this.PlayFeedback(1);
 		this.chosenHandler(this.GetSelectedId());
@@ -265,13 +265,13 @@ public sealed class ScrollingTextView : UserControl
 
 		if (this.configPath != string.Empty)
 		{
-			AppState.StartupSave.AddSingle(this.configPath);
+			AppState.MusicPlayer.AddSingle(this.configPath);
 		}
 
 		string[] array = new string[2];
 		array[0] = this.subtitle;
 		array[1] = this.values[this.SelectedIndex];
-		AppState.PrimarySave.StartFiles(this.title + this.items[this.SelectedIndex], array);
+		AppState.PrimaryPlayer.StartFiles(this.title + this.items[this.SelectedIndex], array);
 
 		this.Visible = true;
 		this.Focus();
@@ -281,20 +281,20 @@ public sealed class ScrollingTextView : UserControl
 	{
 		if (kind == 0)
 		{
-			AppState.MasterSave.AddPath(StringDecoder.tg(1912869387));
+			AppState.EffectsPlayer.AddPath(StringDecoder.tg(1912869387));
 			if (this.SelectedIndex > -1)
 			{
-				AppState.PrimarySave.StopJobs();
-				AppState.PrimarySave.StartFile(this.items[this.SelectedIndex], this.values[this.SelectedIndex]);
+				AppState.PrimaryPlayer.StopJobs();
+				AppState.PrimaryPlayer.StartFile(this.items[this.SelectedIndex], this.values[this.SelectedIndex]);
 			}
 		}
 		if (kind == 1)
 		{
-			AppState.MasterSave.AddPath(StringDecoder.tg(1912869397));
+			AppState.EffectsPlayer.AddPath(StringDecoder.tg(1912869397));
 		}
 		if (kind == 2)
 		{
-			AppState.MasterSave.AddPath(StringDecoder.tg(1912869411));
+			AppState.EffectsPlayer.AddPath(StringDecoder.tg(1912869411));
 		}
 	}
 

@@ -59,7 +59,7 @@ public sealed class StartupGate
 
 
         AppState.License = new ActivationService();
-        AppState.Profile2 = new LogUploader();
+        AppState.Log = new LogUploader();
 
 
         bool useFirstName = false;
@@ -89,34 +89,34 @@ public sealed class StartupGate
         AppState.SelectedDataFile = AppState.SelectedDataPath + @"\AutoSpeech.xml";
 
 
-        AppState.PrimarySave = new Player();
-        AppState.SecondarySave = new Player();
-        AppState.MasterSave = new Player();
-        AppState.StartupSave = new Player();
+        AppState.PrimaryPlayer = new Player();
+        AppState.SecondaryPlayer = new Player();
+        AppState.EffectsPlayer = new Player();
+        AppState.MusicPlayer = new Player();
 
-        AppState.StartupSave.ResetEngine();
-        AppState.StartupSave.BasePath = AppState.AppDirectory + @"\AA.xml";
-        AppState.MasterSave.BasePath = AppState.AppDirectory + @"\Pieces.xml";
-        AppState.SecondarySave.BasePath = AppState.SelectedDataPath + @"\OPList.xml";
-        AppState.PrimarySave.BasePath = AppState.SelectedDataPath + @"\ItemsData.xml";
+        AppState.MusicPlayer.ResetEngine();
+        AppState.MusicPlayer.BasePath = AppState.AppDirectory + @"\AA.xml";
+        AppState.EffectsPlayer.BasePath = AppState.AppDirectory + @"\Pieces.xml";
+        AppState.SecondaryPlayer.BasePath = AppState.SelectedDataPath + @"\OPList.xml";
+        AppState.PrimaryPlayer.BasePath = AppState.SelectedDataPath + @"\ItemsData.xml";
 
-        AppState.SaveCatalog = new EntryCatalog();
-        AppState.SaveCatalog.LoadEntries( AppState.PrimarySave.BasePath );
+        AppState.Notices = new EntryCatalog();
+        AppState.Notices.LoadEntries( AppState.PrimaryPlayer.BasePath );
 
         AppState.Strings = new StringCatalog();
         AppState.Strings.LoadStrings( AppState.SelectedDataPath + @"\Message.xml" );
 
         AppState.UserDataRoot = CreateUserDataDirectory( Environment.GetFolderPath( Environment.SpecialFolder.ApplicationData ) );
         AppState.UserDataPath = AppState.UserDataRoot + @"\Data.tmp";
-        AppState.SecondarySave.GetItems();
-        AppState.PrimarySave.GetItems();
+        AppState.SecondaryPlayer.GetItems();
+        AppState.PrimaryPlayer.GetItems();
 
         if ( ( Control.ModifierKeys & Keys.Control ) == Keys.Control )
         {
             if ( ( Control.ModifierKeys & Keys.Shift ) == Keys.Shift )
             {
                 AppState.ErrorState = 1;
-                AppState.Profile2.Initialize( AppState.UserDataRoot + AppPaths.LogPath );
+                AppState.Log.Initialize( AppState.UserDataRoot + AppPaths.LogPath );
                 MessageBox.Show( AppState.Strings.GetString( 13, 1 ) );
             }
             else
@@ -163,12 +163,12 @@ public sealed class StartupGate
 
         if ( slot == AppState.SlotPrimary )
         {
-            loaded = LoadSaveSlot( AppState.GetTextOrDefault( 50, 1, "Ｓｙｓｔｅｍリーグ順番データ" ), AppState.PrimarySave, slot );
+            loaded = LoadSaveSlot( AppState.GetTextOrDefault( 50, 1, "Ｓｙｓｔｅｍリーグ順番データ" ), AppState.PrimaryPlayer, slot );
         }
 
         if ( slot == AppState.SlotSecondary )
         {
-            loaded = LoadSaveSlot( AppState.GetTextOrDefault( 50, 2, "ＯＰリーグ順番データ" ), AppState.SecondarySave, slot );
+            loaded = LoadSaveSlot( AppState.GetTextOrDefault( 50, 2, "ＯＰリーグ順番データ" ), AppState.SecondaryPlayer, slot );
         }
 
         return loaded;
@@ -177,17 +177,17 @@ public sealed class StartupGate
 
     public bool LoadSaveSlot( string title, Player player, int slot )
     {
-        AppState.ResetSaveFile( title );
+        AppState.ShowMessage( title );
         if ( ( ( player.HasFiles() == true ) &&
-               ( AppState.CheckSaveFile( AppState.GetTextOrDefault( 51, 1, "ランダム順番で固定" ) ) == true ) ) )
+               ( AppState.Confirm( AppState.GetTextOrDefault( 51, 1, "ランダム順番で固定" ) ) == true ) ) )
         {
-            player.SetMode( AppState.StateNone );
-            AppState.Session.Codes[slot] = AppState.StateNone;
+            player.SetMode( AppState.OutputSound );
+            AppState.Session.Codes[slot] = AppState.OutputSound;
 
             return true;
         }
 
-        if ( AppState.CheckSaveFile( AppState.GetTextOrDefault( 51, 2, "順番を固定して、登録順番を使う" ) ) == true )
+        if ( AppState.Confirm( AppState.GetTextOrDefault( 51, 2, "順番を固定して、登録順番を使う" ) ) == true )
         {
             List< SpeechEngine.VoiceEntry > entries = player.GetItems();
 
@@ -211,8 +211,8 @@ public sealed class StartupGate
             {
                 SpeechEngine.VoiceEntry entry = entries[dialog.SelectedIndex];
                 player.AddItem( entry );
-                player.SetMode( AppState.StateSelected );
-                AppState.Session.Codes[slot] = AppState.StateSelected;
+                player.SetMode( AppState.OutputSpeech );
+                AppState.Session.Codes[slot] = AppState.OutputSpeech;
                 AppState.Session.Tags[slot] = dialog.SelectedValue;
 
                 return true;
@@ -220,10 +220,10 @@ public sealed class StartupGate
         }
 
 
-        if ( AppState.CheckSaveFile( AppState.GetTextOrDefault( 51, 3, "ランダムに進める" ) ) == true )
+        if ( AppState.Confirm( AppState.GetTextOrDefault( 51, 3, "ランダムに進める" ) ) == true )
         {
-            player.SetMode( AppState.StateFilled );
-            AppState.Session.Codes[slot] = AppState.StateFilled;
+            player.SetMode( AppState.OutputClipboard );
+            AppState.Session.Codes[slot] = AppState.OutputClipboard;
 
             return true;
         }
@@ -234,10 +234,10 @@ public sealed class StartupGate
 
     public void EnsureSlotLoaded( int slot )
     {
-        Player player = AppState.PrimarySave;
+        Player player = AppState.PrimaryPlayer;
         if ( slot == AppState.SlotSecondary )
         {
-            player = AppState.SecondarySave;
+            player = AppState.SecondaryPlayer;
         }
 
         if ( player == null )
@@ -261,7 +261,7 @@ public sealed class StartupGate
         EnsureSlotLoaded( AppState.SlotPrimary );
         EnsureSlotLoaded( AppState.SlotSecondary );
 
-        AppState.PrimarySave.ApplyModeWithValue( AppState.Session.Codes[AppState.SlotPrimary], AppState.Session.Tags[AppState.SlotPrimary] );
-        AppState.SecondarySave.ApplyModeWithValue( AppState.Session.Codes[AppState.SlotSecondary], AppState.Session.Tags[AppState.SlotSecondary] );
+        AppState.PrimaryPlayer.ApplyModeWithValue( AppState.Session.Codes[AppState.SlotPrimary], AppState.Session.Tags[AppState.SlotPrimary] );
+        AppState.SecondaryPlayer.ApplyModeWithValue( AppState.Session.Codes[AppState.SlotSecondary], AppState.Session.Tags[AppState.SlotSecondary] );
     }
 }

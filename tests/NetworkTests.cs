@@ -102,7 +102,7 @@ public class NetworkTests
         using (GameServer server = new GameServer())
         {
             Lobby(server);
-            AppState.StartupSave.ConnectHandle(IntPtr.Zero);
+            AppState.MusicPlayer.ConnectHandle(IntPtr.Zero);
             int[] rows = new int[3];
             SelectionForm form = new SelectionForm();
             Func<SelectionForm, ListBox> list = f => Ui.Get<ListBox>(f, "rowList");
@@ -269,9 +269,9 @@ public class NetworkTests
             .On<MessageDialog>(d => Ui.Click(d, "yesButton"))
             .On<MessageDialog>(d => Ui.Click(d, "yesButton"))
             .On<SelectionDialog>(d => Ui.Click(d, "button1")));
-        Assert.Equal(new[] { AppState.StateFilled, AppState.StateSelected }, AppState.Session.Codes);
-        Assert.Equal(AppState.StateFilled, AppState.PrimarySave.Mode);
-        Assert.Equal(AppState.StateSelected, AppState.SecondarySave.Mode);
+        Assert.Equal(new[] { AppState.OutputClipboard, AppState.OutputSpeech }, AppState.Session.Codes);
+        Assert.Equal(AppState.OutputClipboard, AppState.PrimaryPlayer.Mode);
+        Assert.Equal(AppState.OutputSpeech, AppState.SecondaryPlayer.Mode);
     }
 
     [Fact]

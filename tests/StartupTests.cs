@@ -102,11 +102,11 @@ public class StartupTests
             .On<MessageDialog>(d => Ui.Click(d, "yesButton"))
             .On<MainForm>(f => f.Close());
         StartHolding(Keys.Control, ui);
-        Assert.Equal(AppState.StateSelected, AppState.PrimarySave.Mode);
-        Assert.Equal(0, Voice(AppState.PrimarySave));
-        Assert.Equal(AppState.StateFilled, AppState.SecondarySave.Mode);
+        Assert.Equal(AppState.OutputSpeech, AppState.PrimaryPlayer.Mode);
+        Assert.Equal(0, Voice(AppState.PrimaryPlayer));
+        Assert.Equal(AppState.OutputClipboard, AppState.SecondaryPlayer.Mode);
         RegistrySettings stored = Stored();
-        Assert.Equal(new[] { AppState.StateSelected, AppState.StateFilled }, stored.Codes);
+        Assert.Equal(new[] { AppState.OutputSpeech, AppState.OutputClipboard }, stored.Codes);
         Assert.Equal("Stand-in Voice", stored.Tags[0]);
 
         int[] modes = null;
@@ -119,11 +119,11 @@ public class StartupTests
             })
             .On<GameForm>(g =>
             {
-                modes = new[] { AppState.PrimarySave.Mode, AppState.SecondarySave.Mode, Voice(AppState.PrimarySave) };
+                modes = new[] { AppState.PrimaryPlayer.Mode, AppState.SecondaryPlayer.Mode, Voice(AppState.PrimaryPlayer) };
                 g.Close();
             })
             .On<MainForm>(f => f.Close()));
-        Assert.Equal(new[] { AppState.StateSelected, AppState.StateFilled, 0 }, modes);
+        Assert.Equal(new[] { AppState.OutputSpeech, AppState.OutputClipboard, 0 }, modes);
     }
 
     [Fact]
@@ -155,8 +155,8 @@ public class StartupTests
         recorder.Initialize();
         recorder.WriteEvent(CommandKind.なし, 4, 5);
         new MainForm2().ReportStep(7, 8, new[] { 9 });
-        Assert.Equal(AppState.UserDataRoot + AppPaths.LogPath, Ui.Get<string>(AppState.Profile2, "folder"));
-        string log = File.ReadAllText(Ui.Get<string>(AppState.Profile2, "ファイル"), System.Text.Encoding.GetEncoding("shift_jis"));
+        Assert.Equal(AppState.UserDataRoot + AppPaths.LogPath, Ui.Get<string>(AppState.Log, "folder"));
+        string log = File.ReadAllText(Ui.Get<string>(AppState.Log, "ファイル"), System.Text.Encoding.GetEncoding("shift_jis"));
         Assert.Contains("ChangeSquare:なし:4:0:0:0:5", log);
         Assert.Contains("1912869804" + "7" + "1912892313" + "8" + "1912892313" + "9", log);
     }
@@ -210,7 +210,7 @@ public class StartupTests
             }
             Layout.Reset();
             StartHolding(Keys.Control | Keys.Shift, new Ui().Answer("OK").On<MainForm>(f => f.Close()));
-            AppState.Profile2.WriteEntry("uploaded entry");
+            AppState.Log.WriteEntry("uploaded entry");
             string extra = Path.Combine(Path.GetTempPath(), "extra.txt");
             File.WriteAllText(extra, "extra");
             Ui ui = new Ui().Answer("Yes").Answer("OK");
@@ -219,7 +219,7 @@ public class StartupTests
             Assert.Equal(new[] { AppState.Strings.GetString(13, 2), AppState.Strings.GetString(13, 3) }, ui.Messages);
         }
         Assert.Equal("extra", File.ReadAllText(Path.Combine(root, "extra.txt")));
-        string log = Path.Combine(root, Path.GetFileName(Ui.Get<string>(AppState.Profile2, "ファイル")));
+        string log = Path.Combine(root, Path.GetFileName(Ui.Get<string>(AppState.Log, "ファイル")));
         Assert.Contains("uploaded entry", File.ReadAllText(log, System.Text.Encoding.GetEncoding("shift_jis")));
     }
 
