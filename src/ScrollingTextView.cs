@@ -145,11 +145,11 @@ public sealed class ScrollingTextView : UserControl
 			y += 70;
 			if (i == this.SelectedIndex)
 			{
-				graphics.DrawString(this.items[i], this.font, this.yellowBrush, (float)x, (float)y);
+				graphics.DrawString(this.items[i], this.font, this.yellowBrush, x, y);
 			}
 			else
 			{
-				graphics.DrawString(this.items[i], this.font, this.whiteBrush, (float)x, (float)y);
+				graphics.DrawString(this.items[i], this.font, this.whiteBrush, x, y);
 			}
 			if (y + 140 > base.Height)
 			{
