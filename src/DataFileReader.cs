@@ -56,28 +56,28 @@ class DataFileReader
 	}
 	/// <summary>
 	/// The last field is the label, and up to four numbers come before it; missing numbers stay -1.
-	/// Example: "1,2,Hi" gives Wins 1, Draws 2, Label "Hi". Fields after the fifth are ignored.
+	/// Example: "1,2,Hi" gives FirstKey 1, SecondKey 2, Label "Hi". Fields after the fifth are ignored.
 	/// </summary>
 	private PlayerStats ParseLine(string sIn)
 	{
 		int i;
 		PlayerStats csv = new PlayerStats();
-		csv.Wins = -1;
-		csv.Draws = -1;
-		csv.Losses = -1;
-		csv.Goals = -1;
+		csv.FirstKey = -1;
+		csv.SecondKey = -1;
+		csv.ThirdKey = -1;
+		csv.FourthKey = -1;
 		string[] sOut = sIn.Split(',');
 		for (i = 0; i < 4; i++)
 		{
 			if (i >= sOut.Length - 1) break;
 			if (i == 0)
-				csv.Wins = Converter.ParseIntSafe(sOut[0]);
+				csv.FirstKey = Converter.ParseIntSafe(sOut[0]);
 			if (i == 1)
-				csv.Draws = Converter.ParseIntSafe(sOut[1]);
+				csv.SecondKey = Converter.ParseIntSafe(sOut[1]);
 			if (i == 2)
-				csv.Losses = Converter.ParseIntSafe(sOut[2]);
+				csv.ThirdKey = Converter.ParseIntSafe(sOut[2]);
 			if (i == 3)
-				csv.Goals = Converter.ParseIntSafe(sOut[3]);
+				csv.FourthKey = Converter.ParseIntSafe(sOut[3]);
 		}
 		csv.Label = sOut[i];
 		return csv;
@@ -93,8 +93,8 @@ class DataFileReader
 		for (i = 0; i < csv.Count; i++)
 		{
 			PlayerStats csvs = csv[i];
-			if (csvs.Wins == aIndex && csvs.Draws == bIndex && csvs.Losses == cIndex)
-				conutIndexs.Add(csvs.Goals);
+			if (csvs.FirstKey == aIndex && csvs.SecondKey == bIndex && csvs.ThirdKey == cIndex)
+				conutIndexs.Add(csvs.FourthKey);
 		}
 
 		// No matching row returns 1.
@@ -123,7 +123,7 @@ class DataFileReader
 		{
 			PlayerStats csvs = csv[i];
             // 見つかり次第コメントを返却
-            if (csvs.Wins == aIndex && csvs.Draws == bIndex && csvs.Losses == cIndex && csvs.Goals == dIndex)
+            if (csvs.FirstKey == aIndex && csvs.SecondKey == bIndex && csvs.ThirdKey == cIndex && csvs.FourthKey == dIndex)
 				return csv[i].Label.TrimStart(new char[0]);
 		}
 		return string.Empty;

@@ -2,10 +2,10 @@
 
 
 internal sealed class PlayerStats {
-    public int Wins;
-    public int Draws;
-    public int Losses;
-    public int Goals;
+    public int FirstKey;
+    public int SecondKey;
+    public int ThirdKey;
+    public int FourthKey;
     public string Label;
     public PlayerStats ()
     {
