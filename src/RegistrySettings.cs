@@ -9,10 +9,10 @@ public sealed class RegistrySettings
     public string AppName = string.Empty;
     private RegistryKey key;
 
-    public string Notes;
+    public string DataFolder;
     public string SerialKey;
-    public int[] Codes;
-    public string[] Tags;
+    public int[] OutputModes;
+    public string[] VoiceNames;
 
     public string EntryName;
     public string EntryPlace;
@@ -31,10 +31,10 @@ public sealed class RegistrySettings
     {
         key = Registry.CurrentUser.CreateSubKey(@"Software\" + AppName);
 
-        Notes = string.Empty;
+        DataFolder = string.Empty;
         SerialKey = string.Empty;
-        Codes = new int[2];
-        Tags = new string[] { string.Empty, string.Empty };
+        OutputModes = new int[2];
+        VoiceNames = new string[] { string.Empty, string.Empty };
         EntryName = string.Empty;
         EntryPlace = string.Empty;
         EntryText = string.Empty;
@@ -61,12 +61,12 @@ public sealed class RegistrySettings
 
     public void LoadMain()
     {
-        Notes = ReadText("Notes", Notes);
+        DataFolder = ReadText("Notes", DataFolder);
         SerialKey = ReadText("SerialKey", SerialKey);
-        for (int i = 0; i < Codes.Length; i++)
+        for (int i = 0; i < OutputModes.Length; i++)
         {
-            Codes[i] = ReadInt("Code" + i.ToString(), Codes[i]);
-            Tags[i] = ReadText("Tag" + i.ToString(), Tags[i]);
+            OutputModes[i] = ReadInt("Code" + i.ToString(), OutputModes[i]);
+            VoiceNames[i] = ReadText("Tag" + i.ToString(), VoiceNames[i]);
         }
         EntryName = ReadText("EntryName", EntryName);
         EntryPlace = ReadText("EntryPlace", EntryPlace);
@@ -84,12 +84,12 @@ public sealed class RegistrySettings
 
     public void SaveMain()
     {
-        key.SetValue("Notes", Notes);
+        key.SetValue("Notes", DataFolder);
         key.SetValue("SerialKey", SerialKey);
-        for (int i = 0; i < Codes.Length; i++)
+        for (int i = 0; i < OutputModes.Length; i++)
         {
-            key.SetValue("Code" + i.ToString(), Codes[i]);
-            key.SetValue("Tag" + i.ToString(), Tags[i]);
+            key.SetValue("Code" + i.ToString(), OutputModes[i]);
+            key.SetValue("Tag" + i.ToString(), VoiceNames[i]);
         }
         key.SetValue("EntryName", EntryName);
         key.SetValue("EntryPlace", EntryPlace);

@@ -50,7 +50,7 @@ public sealed class StartupGate
 
             if ( dialog.DialogResult == DialogResult.OK )
             {
-                AppState.Session.Notes = dialog.SelectedValue;
+                AppState.Session.DataFolder = dialog.SelectedValue;
                 AppState.Session.SaveMain();
             }
 
@@ -63,13 +63,13 @@ public sealed class StartupGate
 
 
         bool useFirstName = false;
-        if ( AppState.Session.Notes == string.Empty )
+        if ( AppState.Session.DataFolder == string.Empty )
         {
             useFirstName = true;
         }
 
 
-        if ( AppState.IsNameAvailable( AppState.Session.Notes ) == true )
+        if ( AppState.IsNameAvailable( AppState.Session.DataFolder ) == true )
         {
             useFirstName = true;
         }
@@ -80,12 +80,12 @@ public sealed class StartupGate
             List<string> names = AppState.GetSaveNames();
             if ( names.Count > 0 )
             {
-                AppState.Session.Notes = names[0];
+                AppState.Session.DataFolder = names[0];
             }
         }
 
 
-        AppState.SelectedDataPath = AppState.DataRoot + @"\" + AppState.Session.Notes;
+        AppState.SelectedDataPath = AppState.DataRoot + @"\" + AppState.Session.DataFolder;
         AppState.SelectedDataFile = AppState.SelectedDataPath + @"\AutoSpeech.xml";
 
 
@@ -182,7 +182,7 @@ public sealed class StartupGate
                ( AppState.Confirm( AppState.GetTextOrDefault( 51, 1, "ランダム順番で固定" ) ) == true ) ) )
         {
             player.SetMode( AppState.OutputSound );
-            AppState.Session.Codes[slot] = AppState.OutputSound;
+            AppState.Session.OutputModes[slot] = AppState.OutputSound;
 
             return true;
         }
@@ -212,8 +212,8 @@ public sealed class StartupGate
                 SpeechEngine.VoiceEntry entry = entries[dialog.SelectedIndex];
                 player.AddItem( entry );
                 player.SetMode( AppState.OutputSpeech );
-                AppState.Session.Codes[slot] = AppState.OutputSpeech;
-                AppState.Session.Tags[slot] = dialog.SelectedValue;
+                AppState.Session.OutputModes[slot] = AppState.OutputSpeech;
+                AppState.Session.VoiceNames[slot] = dialog.SelectedValue;
 
                 return true;
             }
@@ -223,7 +223,7 @@ public sealed class StartupGate
         if ( AppState.Confirm( AppState.GetTextOrDefault( 51, 3, "ランダムに進める" ) ) == true )
         {
             player.SetMode( AppState.OutputClipboard );
-            AppState.Session.Codes[slot] = AppState.OutputClipboard;
+            AppState.Session.OutputModes[slot] = AppState.OutputClipboard;
 
             return true;
         }
@@ -246,7 +246,7 @@ public sealed class StartupGate
         }
 
         bool hasFiles = player.HasFiles();
-        if ( ( AppState.Session.Codes[slot] == 0 ) &&
+        if ( ( AppState.Session.OutputModes[slot] == AppState.OutputSound ) &&
              ( hasFiles == false ) )
         {
             LoadSlot( slot );
@@ -261,7 +261,7 @@ public sealed class StartupGate
         EnsureSlotLoaded( AppState.SlotPrimary );
         EnsureSlotLoaded( AppState.SlotSecondary );
 
-        AppState.PrimaryPlayer.ApplyModeWithValue( AppState.Session.Codes[AppState.SlotPrimary], AppState.Session.Tags[AppState.SlotPrimary] );
-        AppState.SecondaryPlayer.ApplyModeWithValue( AppState.Session.Codes[AppState.SlotSecondary], AppState.Session.Tags[AppState.SlotSecondary] );
+        AppState.PrimaryPlayer.ApplyModeWithValue( AppState.Session.OutputModes[AppState.SlotPrimary], AppState.Session.VoiceNames[AppState.SlotPrimary] );
+        AppState.SecondaryPlayer.ApplyModeWithValue( AppState.Session.OutputModes[AppState.SlotSecondary], AppState.Session.VoiceNames[AppState.SlotSecondary] );
     }
 }

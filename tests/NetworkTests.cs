@@ -269,7 +269,7 @@ public class NetworkTests
             .On<MessageDialog>(d => Ui.Click(d, "yesButton"))
             .On<MessageDialog>(d => Ui.Click(d, "yesButton"))
             .On<SelectionDialog>(d => Ui.Click(d, "button1")));
-        Assert.Equal(new[] { AppState.OutputClipboard, AppState.OutputSpeech }, AppState.Session.Codes);
+        Assert.Equal(new[] { AppState.OutputClipboard, AppState.OutputSpeech }, AppState.Session.OutputModes);
         Assert.Equal(AppState.OutputClipboard, AppState.PrimaryPlayer.Mode);
         Assert.Equal(AppState.OutputSpeech, AppState.SecondaryPlayer.Mode);
     }

@@ -82,7 +82,7 @@ public class StartupTests
             Ui.Click(d, "button1");
         }));
         Assert.Equal(new[] { "other", "sample" }, names.OrderBy(n => n));
-        Assert.Equal("other", Stored().Notes);
+        Assert.Equal("other", Stored().DataFolder);
         Assert.Empty(Application.OpenForms.Cast<Form>());
 
         Layout.Start(new Ui().On<MainForm>(f => f.Close()));
@@ -106,8 +106,8 @@ public class StartupTests
         Assert.Equal(0, Voice(AppState.PrimaryPlayer));
         Assert.Equal(AppState.OutputClipboard, AppState.SecondaryPlayer.Mode);
         RegistrySettings stored = Stored();
-        Assert.Equal(new[] { AppState.OutputSpeech, AppState.OutputClipboard }, stored.Codes);
-        Assert.Equal("Stand-in Voice", stored.Tags[0]);
+        Assert.Equal(new[] { AppState.OutputSpeech, AppState.OutputClipboard }, stored.OutputModes);
+        Assert.Equal("Stand-in Voice", stored.VoiceNames[0]);
 
         int[] modes = null;
         Layout.Start(new Ui()
@@ -138,8 +138,8 @@ public class StartupTests
             .On<MessageDialog>(d => Ui.Click(d, "noButton"))
             .Run(() => loaded = new StartupGate().LoadSlot(AppState.SlotPrimary));
         Assert.False(loaded);
-        Assert.Equal(0, AppState.Session.Codes[AppState.SlotPrimary]);
-        Assert.Equal(string.Empty, AppState.Session.Tags[AppState.SlotPrimary]);
+        Assert.Equal(0, AppState.Session.OutputModes[AppState.SlotPrimary]);
+        Assert.Equal(string.Empty, AppState.Session.VoiceNames[AppState.SlotPrimary]);
     }
 
     [Fact]
