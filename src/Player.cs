@@ -31,7 +31,7 @@ public sealed class Player
 
     public int Mode = AppState.OutputSound;
     /// <summary>
-    /// The speech engine is created and initialized here, so GetItems and the speech modes work on
+    /// The speech engine is created and initialized here, so LoadVoices and the speech modes work on
     /// a new instance.
     /// </summary>
     public Player()
@@ -42,14 +42,14 @@ public sealed class Player
         this.speech.Initialize();
     }
 
-    public List<SpeechEngine.VoiceEntry> GetItems()
+    public List<SpeechEngine.VoiceEntry> LoadVoices()
     {
         return this.speech.LoadVoices();
     }
 
-    public void AddItem(SpeechEngine.VoiceEntry audio)
+    public void SelectEntry(SpeechEngine.VoiceEntry entry)
     {
-        this.speech.SelectEntry(audio);
+        this.speech.SelectEntry(entry);
     }
     public void SetMode(int mode)
     {
@@ -158,7 +158,7 @@ public sealed class Player
         {
         }
     }
-    public int AddFile(string p)
+    public int PlayAndWait(string p)
     {
         // Stops everything through the driver first, so only this sound stays tracked.
         this.StopAll();
@@ -167,19 +167,19 @@ public sealed class Player
         this.soundIds.Add(this.lastId);
         return this.lastId;
     }
-    public int AddValue(int id)
+    public int PlayId(int id)
     {
-        return this.AddValueTo(string.Empty, id);
+        return this.PlayId(string.Empty, id);
     }
-    public int AddPath(string p)
+    public int Play(string p)
     {
-        return this.AddPathTo(string.Empty, p);
+        return this.Play(string.Empty, p);
     }
-    public int AddValueTo(string p, int id)
+    public int PlayId(string p, int id)
     {
-        return this.AddPathTo(p, id.ToString() + ".wav");
+        return this.Play(p, id.ToString() + ".wav");
     }
-    public void AddValues(string p, int[] ids)
+    public void PlayIds(string p, int[] ids)
     {
         this.StopJobs();
         int i;
@@ -195,7 +195,7 @@ public sealed class Player
     /// </summary>
     /// <param name="p">フォルダ指定（必要時のみ使用）</param>
     /// <param name="list">リスト、id.wav or path\id.wav　もしくはIDしか使わないならカンマ区切り</param>
-    public int AddPathTo(string p, string list)
+    public int Play(string p, string list)
     {
         if (this.HandleOutput(p)) return 0;
         // A comma after the first character makes this a batch, which stops the old sounds first.
@@ -219,7 +219,7 @@ public sealed class Player
         this.SetVolume(this.lastId, this.Volume);
         return this.lastId;
     }
-    public void AddSingle(string p)
+    public void PlayLoop(string p)
     {
         // とりあえず古いのは終わらす
         this.StopJobs();

@@ -180,7 +180,7 @@ public sealed class ScrollingTextPanel : UserControl
         this.actionTimer.Stop();
         if (this.actionTarget != string.Empty)
         {
-            AppState.MusicPlayer.AddSingle(this.actionTarget);
+            AppState.MusicPlayer.PlayLoop(this.actionTarget);
         }
     }
 

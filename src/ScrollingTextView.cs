@@ -220,7 +220,7 @@ public sealed class ScrollingTextView : UserControl
 			if (previous != AppState.Session.Volume)
 			{
 				AppState.MusicPlayer.Volume = AppState.Session.Volume;
-				AppState.MusicPlayer.AddSingle(this.configPath);
+				AppState.MusicPlayer.PlayLoop(this.configPath);
 			}
 		}
 
@@ -265,7 +265,7 @@ public sealed class ScrollingTextView : UserControl
 
 		if (this.configPath != string.Empty)
 		{
-			AppState.MusicPlayer.AddSingle(this.configPath);
+			AppState.MusicPlayer.PlayLoop(this.configPath);
 		}
 
 		string[] array = new string[2];
@@ -281,7 +281,7 @@ public sealed class ScrollingTextView : UserControl
 	{
 		if (kind == 0)
 		{
-			AppState.EffectsPlayer.AddPath(StringDecoder.tg(1912869387));
+			AppState.EffectsPlayer.Play(StringDecoder.tg(1912869387));
 			if (this.SelectedIndex > -1)
 			{
 				AppState.PrimaryPlayer.StopJobs();
@@ -290,11 +290,11 @@ public sealed class ScrollingTextView : UserControl
 		}
 		if (kind == 1)
 		{
-			AppState.EffectsPlayer.AddPath(StringDecoder.tg(1912869397));
+			AppState.EffectsPlayer.Play(StringDecoder.tg(1912869397));
 		}
 		if (kind == 2)
 		{
-			AppState.EffectsPlayer.AddPath(StringDecoder.tg(1912869411));
+			AppState.EffectsPlayer.Play(StringDecoder.tg(1912869411));
 		}
 	}
 

@@ -108,8 +108,8 @@ public sealed class StartupGate
 
         AppState.UserDataRoot = CreateUserDataDirectory( Environment.GetFolderPath( Environment.SpecialFolder.ApplicationData ) );
         AppState.UserDataPath = AppState.UserDataRoot + @"\Data.tmp";
-        AppState.SecondaryPlayer.GetItems();
-        AppState.PrimaryPlayer.GetItems();
+        AppState.SecondaryPlayer.LoadVoices();
+        AppState.PrimaryPlayer.LoadVoices();
 
         if ( ( Control.ModifierKeys & Keys.Control ) == Keys.Control )
         {
@@ -189,7 +189,7 @@ public sealed class StartupGate
 
         if ( AppState.Confirm( AppState.GetTextOrDefault( 51, 2, "順番を固定して、登録順番を使う" ) ) == true )
         {
-            List< SpeechEngine.VoiceEntry > entries = player.GetItems();
+            List< SpeechEngine.VoiceEntry > entries = player.LoadVoices();
 
             if ( entries.Count == 0 )
             {
@@ -210,7 +210,7 @@ public sealed class StartupGate
             if ( ( dialog.DialogResult == DialogResult.OK ) && ( dialog.SelectedIndex > -1 ) )
             {
                 SpeechEngine.VoiceEntry entry = entries[dialog.SelectedIndex];
-                player.AddItem( entry );
+                player.SelectEntry( entry );
                 player.SetMode( AppState.OutputSpeech );
                 AppState.Session.OutputModes[slot] = AppState.OutputSpeech;
                 AppState.Session.VoiceNames[slot] = dialog.SelectedValue;
