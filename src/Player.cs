@@ -198,16 +198,15 @@ public sealed class Player
     public int Play(string p, string list)
     {
         if (this.HandleOutput(p)) return 0;
-        // A comma after the first character makes this a batch, which stops the old sounds first.
-        // Then the method returns the id of the previous single sound, not one from the batch.
+        // とりあえず古いのは終わらす
+        this.StopJobs();
+        // A comma after the first character makes this a batch. Then the method returns the id of
+        // the previous single sound, not one from the batch.
         if (list.IndexOf(',') > 0)
         {
             string[] sindex = list.Split(',');
-            this.StopJobs();
             this.StartFiles(p, sindex); return this.lastId;
         }
-        // とりあえず古いのは終わらす
-        this.StopJobs();
 
         string path = string.Empty;
         if (list.IndexOf("\\") > 0) path = list;
